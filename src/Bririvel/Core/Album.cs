@@ -7,7 +7,6 @@ using Bririvel._2D;
 using Bririvel._3D;
 using Bririvel.Core;
 using Bririvel.Core.SongType;
-using Bririvel.Translation;
 using System.Collections.Generic;
 using Amazon.ECS.Model;
 using Microsoft.DirectX.Direct3D;

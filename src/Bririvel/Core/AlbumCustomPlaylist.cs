@@ -20,6 +20,7 @@ namespace Bririvel.Core
             artist = "Playlist";
             path_overide = Global.g_basepath + "\\content\\playlist.jpg";
             path = fi.FullName;
+            songs.Clear();
             ParseMe();
         }
 

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Reflection;
 
 using System.Drawing;
-using Bririvel.Core.Helpers;
 
 
 
@@ -81,7 +80,7 @@ namespace Bririvel.Core
         public void  GenerateThumbnail(string origFileName, string thumbFileName, System.Drawing.Imaging.ImageFormat imgFormat, int w, int h)
         {
             
-            Image img = Image.FromFile(origFileName);
+            Image img = Image.FromFile(origFileName.Replace('\\', Path.DirectorySeparatorChar));
             ImageHelper.ImageToFile(img, imgFormat, thumbFileName);
             return;
         }
@@ -439,7 +438,7 @@ namespace Bririvel.Core
             {
                 xmlr.Close();
             }
-        
+            LoadCustomPlaylists();
         }
         private void LoadCustomPlaylists() {
             path = Global.g_basepath + "\\CustomPlaylists\\";

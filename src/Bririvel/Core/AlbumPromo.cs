@@ -1,5 +1,4 @@
 using System;
-using IOP;
 using System.Diagnostics;
 using Bririvel.com.bririvel.music;
 using System.Drawing;

@@ -49,7 +49,7 @@ namespace Bririvel.Core
                 graphic.DrawImage(origImage, rectangle);
 
                 //Save the image to the appropriate location using the format we want
-                thumb.Save(thumbFileName, imgFormat);
+                thumb.Save(thumbFileName.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgFormat);
 
                 //If everything works, cleanup
                 origImage.Dispose();

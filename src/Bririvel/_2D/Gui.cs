@@ -4,7 +4,6 @@ using System.Drawing;
 using Bririvel.Core;
 using Bririvel.Properties;
 using Bririvel.Core.Audio;
-using Bririvel.com.bririvel.adv;
 
 namespace Bririvel._2D
 {

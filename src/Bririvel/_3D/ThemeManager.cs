@@ -56,7 +56,8 @@ namespace Bririvel._3D
             Global.g_cover.Actif = false;
 
             active = true;
-            leTheme = new CoverFlowTheme();
+            // The Theme setting names the theme class, CoverFlow when it names none.
+            leTheme = (Theme.Theme)Activator.CreateInstance(Type.GetType("Bririvel._3D.Theme." + Properties.Settings.Default.Theme + "Theme") ?? typeof(CoverFlowTheme));
             leTheme.Init(lesCDTextures);
             objets.Add(leTheme);
             // These must be read after leTheme.Init, because they come from the theme's current

@@ -54,7 +54,8 @@ namespace Bririvel.Core.Audio
             if (newstream == 0)
                 newstream = BassWma.BASS_WMA_StreamCreateURL(_fileName, 0, 0, BASSStream.BASS_STREAM_STATUS);
 
-            return false;
+            _stream = newstream;
+            return _stream != 0 && Bass.BASS_ChannelPlay(_stream, false);
 
 
         }

@@ -114,8 +114,9 @@ namespace Bririvel.Core.Audio
 
 
                 Global.g_text = "Buffering...";
-                if (mBassPlayer.Play(ab))
-                    cPlayer = mBassPlayer;
+                BassPlayer p = ab.StartsWith("http://") ? mHttpPlayer : mBassPlayer;
+                if (p.Play(ab))
+                    cPlayer = p;
                 else
                     Global.ForceDisplay("Unsupported file type", 2);
             }

@@ -1,9 +1,5 @@
 using System;
-using IOP;
 using System.IO;
-using Amazon;
-using Amazon.Ecs;
-using Amazon.Ecs.Model;
 using Bririvel._2D;
 using Bririvel._3D;
 

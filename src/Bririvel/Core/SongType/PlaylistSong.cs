@@ -58,7 +58,7 @@ namespace Bririvel.Core.SongType
                     String extInf = null;
                     while ((line = sr.ReadLine()) != null)
                     {
-                        String absolutePath = Path.Substring(0, Path.LastIndexOf('\\')) + "\\" + line;						
+                        String absolutePath = Path.Substring(0, Math.Max(Path.LastIndexOf('\\'), Path.LastIndexOf('/'))) + "\\" + line;						
 
                         if (line.StartsWith("#EXTINF:"))
                         {
@@ -83,7 +83,7 @@ namespace Bririvel.Core.SongType
                                     }
 
                                 }
-                                album.Add(l);
+                                l.Add(album);
                             }
                         }
 

@@ -17,14 +17,14 @@ namespace Bririvel.Core.SongType
             {
                 s = new RemotePlaylistSong(line);
             }
-            if (line.StartsWith("http://"))
+            else if (line.StartsWith("http://"))
             {
                 s = new HttpSong(line);
             }
             else
             {
                 String path;
-                if (line[1] == ':')
+                if (line[1] == ':' || line[0] == '/')
                 {
                     path = line;
                 }
@@ -32,7 +32,7 @@ namespace Bririvel.Core.SongType
                 {
                     if (m3uPath != null)
                     {
-                        path = m3uPath.Substring(0, m3uPath.LastIndexOf('\\')) + "\\" + line;
+                        path = m3uPath.Substring(0, Math.Max(m3uPath.LastIndexOf('\\'), m3uPath.LastIndexOf('/'))) + "\\" + line;
                     }
                     else
                     {
