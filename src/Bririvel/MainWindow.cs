@@ -6,6 +6,7 @@ using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.Samples.DirectX.UtilityToolkit;
 using Bririvel.Core;
+using SongType = Bririvel.Core.SongType;
 
 namespace Bririvel
 {

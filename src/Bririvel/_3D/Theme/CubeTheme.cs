@@ -10,6 +10,7 @@ namespace Bririvel._3D.Theme
     /// </summary>
     class CubeTheme : CoverFlowTheme
     {
+        protected const float SPACING = 1.0f;   // distance between neighbouring cube positions
         override public void Init(CDTexture[] lesCDTexture)
         {
             showReflect = true;
