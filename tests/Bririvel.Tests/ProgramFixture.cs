@@ -10,8 +10,8 @@ using Bririvel.Core;
 namespace Bririvel.Tests
 {
     /// <summary>
-    /// Runs bririvel.exe once for the whole test run, in this process and through its own Main,
-    /// with the test albums in its content\music folder; the tests act on its UI thread.
+    /// Runs the program once for the whole test run, in this process, as its Main does, with the
+    /// test albums in its content\music folder; the tests act on its UI thread.
     /// </summary>
     public class ProgramFixture : IDisposable
     {
@@ -29,7 +29,9 @@ namespace Bririvel.Tests
             File.Delete(Path.Combine(Bin, "Playlist.m3u"));
             CopyDir(Path.Combine(Bin, "testdata", "music"), Music);
 
-            thread = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(Global).Assembly.Location, new string[0]));
+            // The program finds its folder through the entry assembly, which this one becomes.
+            AppDomain.CurrentDomain.ExecuteAssembly(typeof(ProgramFixture).Assembly.Location);
+            thread = new Thread(() => SingleInstancingTest.Program.GoGoGo(new string[0]));
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
@@ -85,8 +87,14 @@ namespace Bririvel.Tests
             Thread.Sleep(n * 20);
         }
 
+        public static void Main()
+        {
+        }
+
         public void Dispose()
         {
+            Ui(() => Global.Quit());
+            thread.Join(10000);
         }
     }
 
