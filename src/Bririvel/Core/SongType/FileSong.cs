@@ -20,6 +20,7 @@ namespace Bririvel.Core.SongType
         public FileSong(FileInfo fi)
         {
             Path = fi.FullName;
+            GetInfo();
         }
 
         public override void ActionPlay(Album album)
