@@ -60,6 +60,8 @@ namespace Bririvel.Core
 			DirectoryInfo di = new DirectoryInfo(path);
 			// Only the folder's top level is read; subfolders are not included.
 			FileInfo[] rgFi = di.GetFiles("*.*");
+			// Mono lists a folder in no set order; tracks go by file name, as Windows lists them.
+			Array.Sort(rgFi, (f1, f2) => string.CompareOrdinal(f1.Name, f2.Name));
 			bool b;
 			foreach (FileInfo fi in rgFi)
 			{

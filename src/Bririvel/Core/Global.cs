@@ -226,7 +226,7 @@ namespace Bririvel.Core
         {
 
             //change default PlayingMode
-            Properties.Settings.Default.CurPlayingMode = (Properties.Settings.Default.CurPlayingMode + 1) % 3;
+            Properties.Settings.Default.CurPlayingMode = (Properties.Settings.Default.CurPlayingMode + 1) % 4;
 
         }
 
@@ -506,6 +506,7 @@ namespace Bririvel.Core
             g_albumPlaylist.Add(song);
             song.Play();
             g_currentPlayingSong = song;
+            g_now_playing = true;
         }
 
         internal static void CleanPlaylist()

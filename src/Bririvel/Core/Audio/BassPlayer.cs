@@ -16,6 +16,7 @@ namespace Bririvel.Core.Audio
     class BassPlayer : IPlayer
     {
         protected static int _stream;
+        private static string _file;
         public bool GetData(ref float[] data)
         {
             if (_stream == 0)
@@ -37,7 +38,8 @@ namespace Bririvel.Core.Audio
             {
 
 
-                if (Player.paused == true && Player.cPlayer == this)
+                // Only the paused file itself resumes; another one starts in its place.
+                if (Player.paused == true && Player.cPlayer == this && _fileName == _file)
                 {
                     Pause();
                     return true;
@@ -45,8 +47,7 @@ namespace Bririvel.Core.Audio
                 else
                 {
 
-                    Bass.BASS_ChannelStop(_stream);
-                    Bass.BASS_StreamFree(_stream);
+                    Stop();
                 }
             }
 
@@ -158,6 +159,7 @@ namespace Bririvel.Core.Audio
 
                 SetVolume(Bririvel.Properties.Settings.Default.Volume);
                 Bass.BASS_ChannelPlay(_stream, false);
+                _file = _fileName;
                 return true;
             }
 
@@ -166,6 +168,8 @@ namespace Bririvel.Core.Audio
 
         public void Stop()
         {
+            // A stop ends a pause too, or the next stream would start with the output paused.
+            if (Player.paused) Pause();
             Bass.BASS_ChannelStop(_stream);
             Bass.BASS_StreamFree(_stream);
             _stream = 0;

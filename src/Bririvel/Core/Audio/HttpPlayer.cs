@@ -36,7 +36,7 @@ namespace Bririvel.Core.Audio
         {
 
 
-            Bass.BASS_StreamFree(_stream);
+            Stop();
 
 
             int newstream = 0;

@@ -43,7 +43,9 @@ namespace Bririvel.Core.SongType
                 try
                 {
                     System.IO.FileInfo fi = new System.IO.FileInfo(path);
-                    s = GetSongFromFileInfo(fi);                    
+                    s = GetSongFromFileInfo(fi);
+                    // A file named by a path (a drop, an argument, a playlist line) has no title yet.
+                    s.GetInfo();
                 }
                 catch
                 {
