@@ -342,7 +342,7 @@ namespace Bririvel
         {
             // The wheel is ignored while Control is held. If neither the GUI nor the theme takes
             // it, a positive delta calls Right and a zero or negative delta calls Left.
-            if (isControl)
+            if (Global.g_HotkeyManager.isControl)
                 return;
 
             if (Global.g_gui.OnMouseWheel(sender, e))
@@ -494,7 +494,7 @@ namespace Bririvel
         {
             // Releasing the right button without Control opens the control window at the cursor;
             // the theme and GUI never see that release.
-            if (e.Button == MouseButtons.Right && !isControl)
+            if (e.Button == MouseButtons.Right && !Global.g_HotkeyManager.isControl)
             {
                 Global.g_fakeWindow.ShowControl(e.X, e.Y);
                 return;
@@ -519,7 +519,7 @@ namespace Bririvel
             // reports a hit, and is applied at the end.
             Global.g_Cursor = Cursors.Default;
 
-            if (isControl)
+            if (Global.g_HotkeyManager.isControl)
                 return;
 
             Global.g_mouseX = e.X;
