@@ -273,12 +273,15 @@ namespace Bririvel
             if (Global.g_themeManager2 != null)
             {
                 // The swap happens before BeginScene. The new theme gets OnCreateDevice and then
-                // OnResetDevice, the same order the framework uses, before it draws.
+                // OnResetDevice, the same order the framework uses, before it draws, and the cover
+                // is pointed at its current album.
                 Global.g_themeManager = Global.g_themeManager2;
                 Global.g_themeManager2 = null;
 
                 Global.g_themeManager.OnCreateDevice(Global.g_device);
                 Global.g_themeManager.OnResetDevice();
+                Global.g_cover.SetTexture(Global.g_themeManager.GetCurrentCDTexture());
+                Global.g_cover.changeAlbum(Global.g_themeManager.GetCurrentAlbum());
             }
 
             // EndScene in the finally block runs only if BeginScene returned, even when a render

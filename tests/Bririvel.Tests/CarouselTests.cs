@@ -127,6 +127,8 @@ namespace Bririvel.Tests
                     Wait(() => Global.g_themeManager != null && Global.g_themeManager != old, 10);
                     Assert.Equal(name + "Theme", Ui(() => Global.g_themeManager.leTheme.GetType().Name));
                     Wait(() => Global.g_themeManager.GetCurrentCDTexture().GetTexture() != null, 10);
+                    // Its flipped case lists its own album's songs.
+                    Assert.Same(Ui(() => Global.GetCurrentAlbum()), Ui(() => Field(Global.g_cover, "album")));
                     int i = Ui(() => Albums().IndexOf(Global.GetCurrentAlbum()));
                     Ui(() => Global.Right());
                     Assert.Equal((i + 1) % Ui(() => Albums().Count), Ui(() => Albums().IndexOf(Global.GetCurrentAlbum())));
