@@ -273,12 +273,15 @@ namespace Bririvel
             if (Global.g_themeManager2 != null)
             {
                 // The swap happens before BeginScene. The new theme gets OnCreateDevice and then
-                // OnResetDevice, the same order the framework uses, before it draws.
+                // OnResetDevice, the same order the framework uses, before it draws, and the cover
+                // is pointed at its current album.
                 Global.g_themeManager = Global.g_themeManager2;
                 Global.g_themeManager2 = null;
 
                 Global.g_themeManager.OnCreateDevice(Global.g_device);
                 Global.g_themeManager.OnResetDevice();
+                Global.g_cover.SetTexture(Global.g_themeManager.GetCurrentCDTexture());
+                Global.g_cover.changeAlbum(Global.g_themeManager.GetCurrentAlbum());
             }
 
             // EndScene in the finally block runs only if BeginScene returned, even when a render
@@ -342,7 +345,7 @@ namespace Bririvel
         {
             // The wheel is ignored while Control is held. If neither the GUI nor the theme takes
             // it, a positive delta calls Right and a zero or negative delta calls Left.
-            if (isControl)
+            if (Global.g_HotkeyManager.isControl)
                 return;
 
             if (Global.g_gui.OnMouseWheel(sender, e))
@@ -494,7 +497,7 @@ namespace Bririvel
         {
             // Releasing the right button without Control opens the control window at the cursor;
             // the theme and GUI never see that release.
-            if (e.Button == MouseButtons.Right && !isControl)
+            if (e.Button == MouseButtons.Right && !Global.g_HotkeyManager.isControl)
             {
                 Global.g_fakeWindow.ShowControl(e.X, e.Y);
                 return;
@@ -519,7 +522,7 @@ namespace Bririvel
             // reports a hit, and is applied at the end.
             Global.g_Cursor = Cursors.Default;
 
-            if (isControl)
+            if (Global.g_HotkeyManager.isControl)
                 return;
 
             Global.g_mouseX = e.X;
