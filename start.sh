@@ -1,13 +1,13 @@
 #!/usr/bin/env bash
-# Starts Bririvel with what it needs from stubs/: the stand-in web server on 127.0.0.1:8731,
+# Builds and starts Bririvel with what it needs from stubs/: the stand-in web server on 127.0.0.1:8731,
 # then the program (under xvfb-run when there is no display). Arguments go to the program,
 # e.g. ./start.sh open song.mp3, or ./start.sh add song.mp3 while it runs.
 set -e
 cd "$(dirname "$0")"
 exe=src/bin/Debug/net48/bririvel.exe
 server=stubs/WebServer/bin/Debug/net48/bririvel-webserver.exe
-[ -f "$exe" ] || dotnet build src/Bririvel.csproj
-[ -f "$server" ] || dotnet build stubs/WebServer/WebServer.csproj
+dotnet build -v q -nologo src/Bririvel.csproj >/dev/null
+dotnet build -v q -nologo stubs/WebServer/WebServer.csproj >/dev/null
 mono "$server" 8731 & server_pid=$!
 trap 'kill $server_pid 2>/dev/null' EXIT
 export MONO_IOMAP=all

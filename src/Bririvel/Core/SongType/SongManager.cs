@@ -43,9 +43,7 @@ namespace Bririvel.Core.SongType
                 try
                 {
                     System.IO.FileInfo fi = new System.IO.FileInfo(path);
-                    s = GetSongFromFileInfo(fi);
-                    // A file named by a path (a drop, an argument, a playlist line) has no title yet.
-                    s.GetInfo();
+                    s = GetSongFromFileInfo(fi);                    
                 }
                 catch
                 {
