@@ -205,6 +205,8 @@ namespace Bririvel.Tests
         [Fact]
         public void WithWindowSizableUnsetTheEdgesNoLongerResize()
         {
+            System.Drawing.Size size = Ui(() => Global.g_form.Size);
+            bool was = Settings.Default.window_sizable;
             try
             {
                 foreach (bool sizable in new[] { true, false })
@@ -231,8 +233,9 @@ namespace Bririvel.Tests
             {
                 Ui(() =>
                 {
-                    Settings.Default.window_sizable = true;
+                    Settings.Default.window_sizable = was;
                     Settings.Default.Save();
+                    Global.g_form.Size = size;
                 });
             }
         }
