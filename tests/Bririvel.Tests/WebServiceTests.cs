@@ -36,7 +36,10 @@ namespace Bririvel.Tests
             WaitLibrary();
             AlbumPromo[] promos = Ui(() => Global.g_albumLoader.lesAlbums.OfType<AlbumPromo>().ToArray());
             Assert.Equal(7, promos.Length);
-            Wait(() => promos.All(p => p.GetBackup() != null && p.songs.Count == 2), 30);
+            // A promo slot is filled when the carousel shows it.
+            Ui(() => Global.g_themeManager.JumpTo(promos[1], false));
+            Wait(() => Global.GetCurrentAlbum() == promos[1], 30);
+            Wait(() => promos[0].GetBackup() != null && promos[1].GetBackup() != null && promos[1].songs.Count == 2, 30);
             Assert.Equal("Promo Artist One - Morning Tones", Ui(() => promos[0].fullname));
             Assert.Equal(new[] { "Dusk (E 330 Hz)", "Night (G 392 Hz)" }, Names(promos[1]));
 
@@ -52,6 +55,7 @@ namespace Bririvel.Tests
         {
             WaitLibrary();
             AlbumPromo promo = Ui(() => Global.g_albumLoader.lesAlbums.OfType<AlbumPromo>().First());
+            Ui(() => Global.g_themeManager.JumpTo(promo, false));
             Wait(() => promo.songs.Count == 2, 30);
             RemoteSong song = Ui(() => (RemoteSong)promo.songs[1]);
             try

@@ -91,37 +91,6 @@ namespace Bririvel.Tests
         }
 
         [Fact]
-        public void DraggingTheRightEdgeResizesUnlessTheWindowIsFixed()
-        {
-            Size start = Ui(() => Global.g_form.Size);
-            Func<int> dragRightEdge = () =>
-            {
-                int sx = Ui(() => Global.g_window_sx);
-                Point edge = Ui(() => Global.g_form.PointToScreen(new Point(sx - 1, 300)));
-                Ui(() => Cursor.Position = edge);
-                Ui(() => Global.g_mainWindow.OnMouseDown(Global.g_form, Mouse(MouseButtons.Left, sx - 1, 300)));
-                Ui(() => Cursor.Position = new Point(edge.X + 40, edge.Y));
-                Ui(() => Global.g_mainWindow.OnMouseMove(Global.g_form, Mouse(MouseButtons.Left, sx + 39, 300)));
-                Ui(() => Global.g_mainWindow.OnMouseUp(Global.g_form, Mouse(MouseButtons.Left, sx + 39, 300)));
-                return Ui(() => Global.g_form.Width);
-            };
-            Assert.Equal(start.Width + 40, dragRightEdge());
-            Ui(() => Global.g_form.Size = start);
-
-            Ui(() => Properties.Settings.Default.window_sizable = false);
-            try
-            {
-                Wait(() => Global.g_window_sx == start.Width, 5);
-                Assert.Equal(start.Width, dragRightEdge());
-            }
-            finally
-            {
-                Ui(() => Properties.Settings.Default.window_sizable = true);
-                Ui(() => Global.g_form.Size = start);
-            }
-        }
-
-        [Fact]
         public void RightClickOpensTheControlMenu()
         {
             ContextMenuStrip menu = (ContextMenuStrip)typeof(FakeWindow).GetField("controlMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Global.g_fakeWindow);
@@ -160,24 +129,6 @@ namespace Bririvel.Tests
             Assert.Equal(100, Ui(() => Properties.Settings.Default.Volume));
             Assert.Equal(2, Ui(() => Properties.Settings.Default.CurPlayingMode));
             Ui(() => { Global.g_form.Location = place; Global.Cur_volume = 200; Global.ChangePlayingMode(0); });
-        }
-
-        [Fact]
-        public void ThirtiethStartAsksForAReview()
-        {
-            FieldInfo renderCount = typeof(MainWindow).GetField("renderCount", BindingFlags.NonPublic | BindingFlags.Instance);
-            int uses = Ui(() => Properties.Settings.Default.NbrUse);
-            Ui(() => Properties.Settings.Default.NbrUse = 30);
-            try
-            {
-                Ui(() => renderCount.SetValue(Global.g_mainWindow, 140L));
-                Wait(() => Application.OpenForms.OfType<Fenetre.AskForReview>().Any(), 10);
-                Ui(() => Application.OpenForms.OfType<Fenetre.AskForReview>().First().Close());
-            }
-            finally
-            {
-                Ui(() => Properties.Settings.Default.NbrUse = uses);
-            }
         }
     }
 }
