@@ -26,7 +26,6 @@ namespace Bririvel._3D
         private Bitmap bmp;
         // The album the loaded (or loading) picture belongs to.
         private Album loadedAlbum;
-        private static MusicWebService mws;
 
         public CDTexture(Album album)
         {
@@ -162,9 +161,7 @@ namespace Bririvel._3D
             Bitmap backup = ap.GetBackup();
             if (backup != null)
                 return (Bitmap)backup.Clone();
-            if (mws == null)
-                mws = new MusicWebService();
-            PromoAlbum pa = mws.GetPromoAlbum(ap.id);
+            PromoAlbum pa = new MusicWebService().GetPromoAlbum(ap.id);
             Bitmap picture = Download(pa.Url);
             ap.BackupPromoAlbum(pa, picture);
             return picture;
