@@ -158,13 +158,17 @@ namespace Bririvel._3D
 
         private static Bitmap GetPromoImage(AlbumPromo ap)
         {
-            Bitmap backup = ap.GetBackup();
-            if (backup != null)
-                return (Bitmap)backup.Clone();
-            PromoAlbum pa = new MusicWebService().GetPromoAlbum(ap.id);
-            Bitmap picture = Download(pa.Url);
-            ap.BackupPromoAlbum(pa, picture);
-            return picture;
+            // Two slots may read the same promo at once; it is filled only once.
+            lock (ap)
+            {
+                Bitmap backup = ap.GetBackup();
+                if (backup != null)
+                    return (Bitmap)backup.Clone();
+                PromoAlbum pa = new MusicWebService().GetPromoAlbum(ap.id);
+                Bitmap picture = Download(pa.Url);
+                ap.BackupPromoAlbum(pa, picture);
+                return picture;
+            }
         }
 
         private static Bitmap GetAdImage(AlbumAd aa)
