@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")"
 need=""
-for p in mono-complete xvfb openbox gcc; do dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"; done
+for p in mono-complete xvfb openbox xdg-utils gcc; do dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"; done
 if [ -n "$need" ]; then apt-get update -q && DEBIAN_FRONTEND=noninteractive apt-get install -y -q $need; fi
 dotnet build stubs/WebServer/WebServer.csproj
 mono stubs/WebServer/bin/Debug/net48/bririvel-webserver.exe 8731 & server_pid=$!

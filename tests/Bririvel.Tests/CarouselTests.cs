@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -176,6 +177,20 @@ namespace Bririvel.Tests
             ShowAlbum(ad, false);
             // A local ad: its picture content\ad<n>.jpg (96x96) and its name.
             Wait(() => Size(Slot(ad)) == "96x96" && ad.name != null, 10);
+
+            // A click on it opens its address with the desktop: xdg-open hands it to $BROWSER.
+            string opened = Path.Combine(Bin, "opened.txt");
+            string browser = Path.Combine(Bin, "browser.sh");
+            File.Delete(opened);
+            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > \"" + opened + "\"\n");
+            Process.Start("chmod", "+x \"" + browser + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("BROWSER", browser);
+            string url = Ui(() => ((com.bririvel.ad.Ad)typeof(AlbumAd).GetField("ad", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ad)).Url);
+            int x = Ui(() => Global.g_window_sx / 2), y = Ui(() => Global.g_window_sy / 2);
+            MouseMove(x, y, MouseButtons.None);
+            Ui(() => Global.g_mainWindow.OnMouseDown(Global.g_form, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)));
+            Ui(() => Global.g_mainWindow.OnMouseUp(Global.g_form, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)));
+            Wait(() => File.Exists(opened) && File.ReadAllText(opened).Trim() == url, 10);
         }
 
         [Fact]

@@ -22,13 +22,13 @@ namespace Bririvel.Core
         public override bool OnMouseDoubleclick(object sender, MouseEventArgs e)
         {
             if (ad != null)
-                Process.Start(ad.Url);
+                Global.Open(ad.Url);
             return true;
         }
         public override bool OnMouseUp(object sender, MouseEventArgs e)
         {
             if (ad != null)
-                Process.Start(ad.Url);
+                Global.Open(ad.Url);
             return true;
         }
         internal void BackupAd(com.bririvel.ad.Ad ad, System.Drawing.Bitmap bbmp, bool right)

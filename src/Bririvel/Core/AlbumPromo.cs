@@ -77,7 +77,7 @@ namespace Bririvel.Core
                 // Only absolute http or https addresses are opened; anything else is ignored.
                 if (Uri.TryCreate(address, UriKind.Absolute, out uri)
                     && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
-                    Process.Start(uri.AbsoluteUri);
+                    Global.Open(uri.AbsoluteUri);
             }
         }
 

@@ -174,6 +174,18 @@ namespace Bririvel.Core
             }
         }
 
+        /// <summary>
+        /// Opens a web page or a folder with the desktop. Mono's shell execute finds xdg-open but
+        /// never runs it, so there xdg-open is started directly.
+        /// </summary>
+        internal static void Open(string target)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", "\"" + target + "\"");
+            else
+                System.Diagnostics.Process.Start(target);
+        }
+
         public static void OnCreateDevice(Device dev)
         {
             g_titleFont.OnCreateDevice(dev);
@@ -670,7 +682,7 @@ namespace Bririvel.Core
         public static void BuyCDFromAmazon()
         {
             string url = ItemSearchResponseHelper.getBuyingUrl(GetCurrentAlbum());
-            System.Diagnostics.Process.Start(url);
+            Open(url);
         }
 
         public static string GetDataPath()
@@ -759,11 +771,11 @@ namespace Bririvel.Core
             Album album = GetCurrentAlbum();
             if (album == null)
             {
-                System.Diagnostics.Process.Start("http://www.musicjukebox.example/Findcover/");
+                Open("http://www.musicjukebox.example/Findcover/");
                 return;
             }
 
-            System.Diagnostics.Process.Start("http://www.musicjukebox.example/Findcover/?artist=" + Uri.EscapeDataString(album.artist ?? "") + "&name=" + Uri.EscapeDataString(album.name ?? ""));
+            Open("http://www.musicjukebox.example/Findcover/?artist=" + Uri.EscapeDataString(album.artist ?? "") + "&name=" + Uri.EscapeDataString(album.name ?? ""));
         }
         public static Album getCurrentSelectedAlbum()
         {
@@ -783,7 +795,7 @@ namespace Bririvel.Core
             if (getCurrentSelectedAlbum() != null)
             {
                 Album album = getCurrentSelectedAlbum();
-                System.Diagnostics.Process.Start(album.path);
+                Open(album.path);
             }
         }
 
@@ -836,7 +848,7 @@ namespace Bririvel.Core
 
             if (res == System.Windows.Forms.DialogResult.Yes)
             {
-                System.Diagnostics.Process.Start("http://www.musicjukebox.example/Pro/?ref=" + src);
+                Open("http://www.musicjukebox.example/Pro/?ref=" + src);
             }
         }
 
