@@ -19,7 +19,6 @@ namespace Bririvel._3D
         public Album album;
         public Texture texture;
         public bool notexture = false;
-        public bool textureReady = false;
         public bool imageReady = false;
         public Thread myThread;
 
@@ -90,7 +89,6 @@ namespace Bririvel._3D
                 texture = new Texture(Global.g_device, bmp, Usage.None, Pool.Managed);
                 bmp.Dispose();
                 bmp = null;
-                textureReady = true;
             }
         }
 
@@ -192,7 +190,6 @@ namespace Bririvel._3D
                     texture.Dispose();
                     texture = null;
                 }
-                textureReady = false;
                 loadedAlbum = null;
             }
         }
