@@ -20,7 +20,6 @@ namespace Bririvel.Core.SongType
         public FileSong(FileInfo fi)
         {
             Path = fi.FullName;
-            GetInfo();
         }
 
         public override void ActionPlay(Album album)

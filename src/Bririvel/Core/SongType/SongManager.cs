@@ -43,7 +43,10 @@ namespace Bririvel.Core.SongType
                 try
                 {
                     System.IO.FileInfo fi = new System.IO.FileInfo(path);
-                    s = GetSongFromFileInfo(fi);                    
+                    s = GetSongFromFileInfo(fi);
+                    // A song named by a path (an argument, a drop, a playlist line) reads its tags
+                    // here; the library scan reads them in Album.getSongs.
+                    s.GetInfo();
                 }
                 catch
                 {
