@@ -63,10 +63,11 @@ namespace Bririvel.Tests
         [Fact]
         public void FileTypesOpenAndAddWithTheProgram()
         {
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\Classes\\.ogg", false);
             Ui(() => FileAssociation.LoadFileAssociation());
             foreach (string verb in new[] { "open", "add" })
             {
-                using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(".ogg\\shell\\" + verb + "\\command"))
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Classes\\.ogg\\shell\\" + verb + "\\command"))
                 {
                     Assert.EndsWith("\" " + verb + " \"%1\"", (string)key.GetValue(null));
                 }

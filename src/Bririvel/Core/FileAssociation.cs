@@ -6,7 +6,8 @@ namespace Bririvel.Core
 {
     /// <summary>
     /// Registers the program as the "open" and "add" handler of the music file types, so the
-    /// desktop starts it as "bririvel.exe open file" or "bririvel.exe add file".
+    /// desktop starts it as "bririvel.exe open file" or "bririvel.exe add file". The verbs are the
+    /// current user's, which needs no administrator.
     /// </summary>
     class FileAssociation
     {
@@ -15,7 +16,7 @@ namespace Bririvel.Core
             string exe = Assembly.GetEntryAssembly().Location;
             foreach (string type in Global.g_FileTypes)
             {
-                using (RegistryKey shell = Registry.ClassesRoot.CreateSubKey(type + "\\shell"))
+                using (RegistryKey shell = Registry.CurrentUser.CreateSubKey("Software\\Classes\\" + type + "\\shell"))
                 {
                     foreach (string verb in new string[] { "open", "add" })
                     {
