@@ -195,6 +195,9 @@ namespace Bririvel.Tests
                 Assert.Null(endOfAlpha(1));
                 Assert.Equal("Gamma Song", endOfAlpha(2));
                 Assert.Contains(endOfAlpha(3), new[] { "Gamma Song", "Delta Song" });
+                // Shuffling from a song that is not in the playlist picks one of the playlist's.
+                Ui(() => { Global.Play((Song)a.songs[1], true); Global.Next(); });
+                Assert.Contains(Playing(), new[] { "Gamma Song", "Delta Song", "Alpha Song" });
             }
             finally
             {

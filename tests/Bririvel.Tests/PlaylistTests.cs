@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -35,6 +36,10 @@ namespace Bririvel.Tests
             Assert.Equal(new[] { "Delta Song" }, Names(Global.g_albumPlaylist));
             Ui(() => Global.ClearCurrentPlaylist());
             Assert.Empty(Names(Global.g_albumPlaylist));
+            // The emptied row's buttons are gone: clicks where they were do nothing.
+            Click(Row(1, 1));
+            Click(Row(1, 0));
+            Assert.Empty(Names(Global.g_albumPlaylist));
             Ui(() => Global.CloseDisc());
         }
 
@@ -44,15 +49,22 @@ namespace Bririvel.Tests
             Album a = Show(A, false), b = Show(B, false);
             Ui(() => { Global.ClearCurrentPlaylist(); Global.Add((Song)a.songs[0]); Global.Add((Song)a.songs[1]); Global.Add((Song)b.songs[0]); });
             ShowPlaylist();
-            Point from = Row(1), to = Row(4);
-            Ui(() =>
+            // A row dropped on the line under another row lands just under it.
+            Action<int, int> drag = (row, under) =>
             {
-                Global.g_mainWindow.OnMouseMove(null, new MouseEventArgs(MouseButtons.None, 0, from.X, from.Y, 0));
-                Global.g_mainWindow.OnMouseDown(null, M(from));
-                Global.g_mainWindow.OnMouseMove(null, M(to));
-            });
-            Frames(10);
-            Ui(() => Global.g_mainWindow.OnMouseUp(null, M(to)));
+                Point from = Row(row), to = Row(under + 1);
+                Ui(() =>
+                {
+                    Global.g_mainWindow.OnMouseMove(null, new MouseEventArgs(MouseButtons.None, 0, from.X, from.Y, 0));
+                    Global.g_mainWindow.OnMouseDown(null, M(from));
+                    Global.g_mainWindow.OnMouseMove(null, M(to));
+                });
+                Frames(10);
+                Ui(() => Global.g_mainWindow.OnMouseUp(null, M(to)));
+            };
+            drag(1, 2);
+            Assert.Equal(new[] { "Beta Song", "Alpha Song", "Gamma Song" }, Names(Global.g_albumPlaylist));
+            drag(3, 1);
             string[] moved = { "Beta Song", "Gamma Song", "Alpha Song" };
             Assert.Equal(moved, Names(Global.g_albumPlaylist));
             Assert.Equal(moved, Names(Ui(() => new AlbumPlaylist())));
@@ -60,25 +72,32 @@ namespace Bririvel.Tests
         }
 
         [Fact]
-        public void CustomPlaylistShowsAsAnAlbumWhenRefreshingWithProgress()
+        public void RefreshKeepsThePlaylistAndShowsCustomPlaylistsWithProgress()
         {
             string dir = Path.Combine(Bin, "CustomPlaylists"), m3u = Path.Combine(dir, "Mine.m3u");
             Directory.CreateDirectory(dir);
-            File.WriteAllText(m3u, "..\\content\\music\\B\\02.mp3\n" + Path.Combine(Music, "A", "01.mp3") + "\n");
+            // A blank line, and a promo album's line whose songs become rows.
+            File.WriteAllText(m3u, "..\\content\\music\\B\\02.mp3\n\n" + Path.Combine(Music, "A", "01.mp3")
+                + "\nalco://83c9e50d-c37e-40a6-9f66-6e6bf631686a/\n");
+            Album b = Show(B, false);
+            Ui(() => { Global.ClearCurrentPlaylist(); Global.Add((Song)b.songs[0]); Global.Add((Song)b.songs[1]); });
             try
             {
                 AlbumLoader old = Ui(() => Global.g_albumLoader);
-                Ui(() => Global.Refresh());
+                // The progress starts at 0, not where the last scan ended.
+                Assert.Equal(0, Ui(() => { Global.Refresh(); return Global.g_refresh_percent; }));
                 Wait(() => Global.g_themeManager != null && Global.g_albumLoader != old && !Global.g_refresing, 60);
                 // The progress went through the two scanned albums' art.
                 Assert.Equal(50, Global.g_refresh_percent);
+                Assert.Equal(new[] { "Gamma Song", "Delta Song" }, Names(Global.g_albumPlaylist));
                 Album custom = Ui(() => Global.g_albumLoader.lesAlbums.OfType<AlbumCustomPlaylist>().Single());
-                Assert.Equal(new[] { "Delta Song", "Alpha Song" }, Names(custom));
+                Assert.Equal(new[] { "Delta Song", "Alpha Song", "Dusk (E 330 Hz)", "Night (G 392 Hz)" }, Names(custom));
                 Assert.True(File.Exists(Path.Combine(Bin, "data", Show(A, false).guid + ".jpg")));
             }
             finally
             {
                 File.Delete(m3u);
+                Ui(() => { Global.ClearCurrentPlaylist(); Global.g_albumPlaylist.RefreshPlaylistFile(); });
             }
         }
 

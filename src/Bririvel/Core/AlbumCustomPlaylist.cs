@@ -36,7 +36,7 @@ namespace Bririvel.Core
                         Song song = SongManager.GetSongFromPathAndPlaylist(path, song_load, null);
                         if (song!=null)
                         {
-                            songs.Add(song);
+                            song.Add(this);
                         }
                     }
                 }

@@ -81,6 +81,10 @@ namespace Bririvel.Core
             int index = songs.IndexOf(dest_song);
             if (index != -1)
             {
+                // Counted without the dragged song, so it lands under the destination (or stays,
+                // dropped under itself).
+                if (songs.IndexOf(dragSong) <= index)
+                    index--;
                 songs.Remove(dragSong);
                 if (index + 1 <= songs.Count)
                 {

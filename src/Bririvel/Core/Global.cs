@@ -369,9 +369,6 @@ namespace Bririvel.Core
                             bool hasFoundAnotherThanCurIndex = false;
 
                             int newIndex = oldIndex;
-                            if (oldIndex == -1)
-                                hasFoundAnotherThanCurIndex = true;
-
                             for (int i = 30; !hasFoundAnotherThanCurIndex && i > 0; i--)
                             {
                                 newIndex = (int)(r.NextDouble() * g_albumPlaylist.songs.Count);
@@ -558,6 +555,8 @@ namespace Bririvel.Core
             g_themeManager = null;
 
             g_refresing = true;
+            g_refresh_percent = 0;
+            g_albumPlaylist.RefreshPlaylistFile();
 
             Thread runner = new Thread(RefreshLibrary);
             runner.Start();

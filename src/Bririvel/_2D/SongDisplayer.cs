@@ -175,6 +175,10 @@ namespace Bririvel._2D
             index = i;
             cur_time = 0;
             cur_index = 0;
+            // A row without a song has no buttons.
+            playButton.Actif = p != null;
+            addButton.Actif = false;
+            removeButton.Actif = false;
 
             if (p != null)
             {

@@ -9,7 +9,7 @@ namespace Bririvel.Core.SongType
         {
             Song s = null;
 
-            if (line.StartsWith("#"))
+            if (line.Length == 0 || line.StartsWith("#"))
             {
                 return null;
             }
