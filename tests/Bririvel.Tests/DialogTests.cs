@@ -97,9 +97,15 @@ namespace Bririvel.Tests
         [Fact]
         public void FolderAddedInPreferencesIsScannedIntoTheCarousel()
         {
-            string dir = Path.Combine(Bin, "extra", "Extra Folder");
+            // A folder without tags is named after the folder.
+            string dir = Path.Combine(Bin, "extra", "Loose Tracks");
             Directory.CreateDirectory(dir);
             File.Copy(Path.Combine(Music, "B", "01.mp3"), Path.Combine(dir, "01.mp3"), true);
+            using (TagLib.File f = TagLib.File.Create(Path.Combine(dir, "01.mp3")))
+            {
+                f.RemoveTags(TagLib.TagTypes.AllTags);
+                f.Save();
+            }
             WaitLibrary();
             try
             {
@@ -108,6 +114,8 @@ namespace Bririvel.Tests
                 Press(o, "okButton");
                 Wait(() => Global.g_albumLoader.lesAlbums.OfType<Album>().Any(a => a.path == dir), 60);
                 WaitLibrary();
+                Album loose = Ui(() => Global.g_albumLoader.lesAlbums.OfType<Album>().Single(a => a.path == dir));
+                Assert.Equal(new[] { "Loose Tracks", "Loose Tracks", "" }, new[] { loose.fullname, loose.artist, loose.name });
             }
             finally
             {

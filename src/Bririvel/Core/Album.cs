@@ -131,7 +131,7 @@ namespace Bririvel.Core
 			// For example, C:\Music\Foo gives artist "Foo" and an empty name.
 			if (!ok)
 			{
-				artist = path.Substring(path.LastIndexOf('\\') + 1);
+				artist = path.Substring(Math.Max(path.LastIndexOf('\\'), path.LastIndexOf('/')) + 1);
 				name="";
 			}
 			// Joined with no separator here; computeFullName adds " - ".

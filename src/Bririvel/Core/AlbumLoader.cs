@@ -346,6 +346,7 @@ namespace Bririvel.Core
 
                  xmlr = new XmlTextReader(path); //pass the path of the xml document
                  xmlr.XmlResolver = null;
+                 xmlr.WhitespaceHandling = WhitespaceHandling.None;
                 while (xmlr.Read())  //Parse the file and display each of the nodes.
                 {
 
