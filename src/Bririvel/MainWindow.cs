@@ -153,13 +153,13 @@ namespace Bririvel
             if (Global.g_themeManager != null)
             {
                 Global.g_themeManager.OnCreateDevice(device);
+                Global.g_themeManager.Left();
             }
 
             if (Global.g_gui != null)
             {
                 Global.g_gui.OnCreateDevice(device);
             }
-            Global.g_themeManager.Left();
 
             if (firsttime)
             {
@@ -386,7 +386,7 @@ namespace Bririvel
 
                 // Enter ends search mode. A song match wins, and the jump goes to the album
                 // FindSong returned; an album name match is tried next.
-                if ((byte)e.KeyChar == 13)
+                if (e.KeyChar == 13)
                 {
                     Global.g_now_searching = false;
 
@@ -408,7 +408,7 @@ namespace Bririvel
                 }
                 else
                 {
-                    if ((byte)e.KeyChar == 8)
+                    if (e.KeyChar == 8)
                     {
                         //backspace
                         if (Global.g_search_string.Length > 0)
@@ -637,8 +637,8 @@ namespace Bririvel
 
         public void Bririvel_DragEnter(object sender, DragEventArgs e)
         {
-            // Every drag is accepted as a Move, whatever data it carries.
-            e.Effect = DragDropEffects.Move;
+            // Every drag is accepted as a Copy, whatever data it carries: the files are only read.
+            e.Effect = DragDropEffects.Copy;
         }
 
         #region Windows

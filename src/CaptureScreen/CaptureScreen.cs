@@ -19,7 +19,7 @@ namespace CaptureScreen
             size.cx = PlatformInvokeUSER32.GetSystemMetrics(0);
             size.cy = PlatformInvokeUSER32.GetSystemMetrics(1);
 
-            IntPtr hBitmap = PlatformInvokeGDI32.CreateCompatibleBitmap(hDC, 512, 512);
+            IntPtr hBitmap = PlatformInvokeGDI32.CreateCompatibleBitmap(hDC, size.cx, size.cy);
 
             if (hBitmap != IntPtr.Zero)
             {

@@ -103,12 +103,15 @@ namespace SingleInstancingTest
 
 
 
+			int exitCode = 0;
 			try
 			{
 				Program.GoGoGo(args);
 			}
-			catch (Exception )
+			catch (Exception e)
 			{
+				Console.Error.WriteLine(e);
+				exitCode = -1;
 			}
 			finally
 			{
@@ -120,7 +123,7 @@ namespace SingleInstancingTest
 				{
 					fw.Close();
 				}
-				Environment.Exit(-1);
+				Environment.Exit(exitCode);
 			}
 
 

@@ -161,6 +161,19 @@ namespace Bririvel.Tests
                 Bririvel.Core.Hotkey.HotkeyEvent h = Ui(() => new Bririvel.Core.Hotkey.HotkeyManager().listHotkeyEvents.First(e => e.uId == 22));
                 Assert.Equal(Keys.K, h.keyCode);
                 Assert.True(h.isControl && !h.isShift && !h.isAlt && !h.isWindows);
+
+                // An Alt hotkey: the Alt key comes as Menu (18).
+                int before = Settings.Default.CurPlayingMode;
+                Ui(() =>
+                {
+                    Settings.Default.Hotkeys = "22:K:0:0:0:0:1";
+                    Global.g_HotkeyManager = new Bririvel.Core.Hotkey.HotkeyManager();
+                    Global.g_mainWindow.OnGKeyDown(Global.g_form, new KeyEventArgs(Keys.Menu | Keys.Alt));
+                    Global.g_mainWindow.OnGKeyDown(Global.g_form, new KeyEventArgs(Keys.K | Keys.Alt));
+                    Global.g_mainWindow.OnGKeyUp(Global.g_form, new KeyEventArgs(Keys.K | Keys.Alt));
+                    Global.g_mainWindow.OnGKeyUp(Global.g_form, new KeyEventArgs(Keys.Menu));
+                });
+                Assert.Equal((before + 1) % 4, Settings.Default.CurPlayingMode);
             }
             finally
             {

@@ -104,6 +104,13 @@ namespace Bririvel.Tests
             Image art = Image.FromFile(Path.Combine(Bin, "data", a.guid + ".jpg"));
             Assert.Equal(Ui(() => Bririvel.Properties.Settings.Default.TextureSize), art.Width);
             art.Dispose();
+
+            // A palette picture, as a GIF's, makes the art too.
+            string gif = Path.Combine(Bin, "palette.gif"), thumb = Path.Combine(Bin, "data", "palette.jpg");
+            using (Bitmap b = new Bitmap(4, 4))
+                b.Save(gif, System.Drawing.Imaging.ImageFormat.Gif);
+            Ui(() => Global.g_albumLoader.GenerateThumbnail(gif, thumb, System.Drawing.Imaging.ImageFormat.Jpeg, 256, 256));
+            Assert.True(File.Exists(thumb));
         }
 
         [Fact]

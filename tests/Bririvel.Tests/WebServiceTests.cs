@@ -114,6 +114,21 @@ namespace Bririvel.Tests
         }
 
         [Fact]
+        public void ACoverThatCantBeHadLeavesTheWebThreadGoingOn()
+        {
+            Func<string, Album> album = url => new Album { guid = Guid.NewGuid(), itemList = new System.Collections.Generic.List<Amazon.ECS.Model.Item>
+                { new Amazon.ECS.Model.Item { LargeImage = new Amazon.ECS.Model.Image { URL = url } } } };
+            Album missing = album(Server + "covers/missing.jpg"), good = album(Server + "covers/first-album.jpg");
+            Ui(() =>
+            {
+                Global.g_webThread.DownloadImageFromAlbum(missing, null);
+                Global.g_webThread.DownloadImageFromAlbum(good, null);
+            });
+            Wait(() => File.Exists(Global.GetDataPath().Replace('\\', '/') + good.guid + ".jpg"), 20);
+            Assert.False(File.Exists(Global.GetDataPath().Replace('\\', '/') + missing.guid + ".jpg"));
+        }
+
+        [Fact]
         public void WithTheServerStoppedTheLibraryLoadsWithoutPromos()
         {
             string url = Settings.Default.Bririvel_com_bririvel_music_MusicWebService;

@@ -83,30 +83,28 @@ namespace Bririvel.Core
 				}
 			}
 
-			// look for best tag
+			// look for best tag: the album and artist tags that most songs carry
 			Hashtable ht = new Hashtable();
 			foreach (Song song in songs)
 			{
-				temp v = (temp)ht[song];
+				temp v = (temp)ht[song.getAlbumName() + "\n" + song.getArtistName()];
 				
 				if (v == null)
 				{
 					temp v2 = new temp();
 					v2.value=1;
-					ht[song] = v2;
+					ht[song.getAlbumName() + "\n" + song.getArtistName()] = v2;
 				}
 				else
 				{
-					temp v3 = new temp();
-					v3.value++;
-					ht[song] = v3;
+					v.value++;
 				}
 			}
 			int  pourcents = 0 ;
 			Song best_song = null ;
 			foreach (Song song in songs)
 			{
-				temp vv = (temp)ht[song];
+				temp vv = (temp)ht[song.getAlbumName() + "\n" + song.getArtistName()];
 				if (vv != null && vv.value>pourcents)
 				{
 					pourcents = vv.value;

@@ -80,7 +80,7 @@ namespace Bririvel.Core
         public void  GenerateThumbnail(string origFileName, string thumbFileName, System.Drawing.Imaging.ImageFormat imgFormat, int w, int h)
         {
             
-            Image img = Image.FromFile(origFileName.Replace('\\', Path.DirectorySeparatorChar));
+            using (Image img = Image.FromFile(origFileName.Replace('\\', Path.DirectorySeparatorChar)))
             ImageHelper.ImageToFile(img, imgFormat, thumbFileName);
             return;
         }
@@ -116,6 +116,8 @@ namespace Bririvel.Core
             Rectangle destRect = new Rectangle(0, 0, newWidth, newHeight);
             g.DrawImage(img,destRect);
             newImage.Save(thumbFileName, imgFormat);
+            g.Dispose();
+            newImage.Dispose();
             img.Dispose();
             return;
             
@@ -185,7 +187,7 @@ namespace Bririvel.Core
                 {
                     fileexists = false;
                     lesAlbums.Clear();
-                    lesAlbums = null;
+                    lesAlbums = new ArrayList();
 #if DEBUG
                     MessageBox.Show("Can't read files");
 #endif
@@ -432,7 +434,8 @@ namespace Bririvel.Core
             }
             catch(Exception e)
         {
-               ;
+               // A file that can't be read whole is rebuilt by OnCreateDevice.
+               throw;
 
         }
             finally

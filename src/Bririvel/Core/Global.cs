@@ -156,6 +156,7 @@ namespace Bririvel.Core
                 RegistryKey k = Registry.ClassesRoot.OpenSubKey(keyPath, false);
                 //get default Value for key. Contains path to exe
                 string browserPath = (string)k.GetValue(null, null);
+                k.Close();
 
                 //replace fill replacement.
                 browserPath = browserPath.Replace("%1", Url);

@@ -36,7 +36,9 @@ namespace Bririvel.Core
                 }
 
                 //Create the new image object using a the axises we retrieved from the settings
-                Image thumb = new Bitmap(maxThumbWidth, maxThumbHeight, origImage.PixelFormat);
+                //(an indexed format, as GIF's, takes no graphics context, so it is drawn in 32 bits)
+                Image thumb = new Bitmap(maxThumbWidth, maxThumbHeight,
+                    (origImage.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : origImage.PixelFormat);
                 //Get a graphics context
                 Graphics graphic = Graphics.FromImage(thumb);
                 //Define some higher quality settings for our image context
@@ -50,6 +52,8 @@ namespace Bririvel.Core
 
                 //Save the image to the appropriate location using the format we want
                 thumb.Save(thumbFileName.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgFormat);
+                graphic.Dispose();
+                thumb.Dispose();
 
                 //If everything works, cleanup
                 origImage.Dispose();

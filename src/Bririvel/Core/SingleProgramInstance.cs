@@ -37,7 +37,15 @@ namespace Bririvel.Core
         //---------------------------------------------------------------------
         ~SingleProgramInstance()
         {
-            Release();
+            // Only the owning thread may release the mutex, and the finalizer's thread never owns
+            // it; the system frees it when its owner ends.
+            try
+            {
+                Release();
+            }
+            catch (ApplicationException)
+            {
+            }
         }
         //---------------------------------------------------------------------
         public Boolean IsSingleInstance
@@ -82,6 +90,7 @@ namespace Bririvel.Core
         public void Dispose()
         {
             Release();
+            _processSync.Close();
             GC.SuppressFinalize(this);
         }
         #endregion

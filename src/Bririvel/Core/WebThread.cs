@@ -57,9 +57,13 @@ namespace Bririvel.Core
             {
                 // Only one event is handled per pass, so queued jobs drain at about one per
                 // second.
-                if (lesEvents.Count > 0)
+                Event lEvent = null;
+                // The UI thread queues while this one takes, so both go through the queue's lock.
+                lock (lesEvents)
+                    if (lesEvents.Count > 0)
+                        lEvent = lesEvents.Dequeue();
+                if (lEvent != null)
                 {
-                    Event lEvent = lesEvents.Dequeue();
                     switch (lEvent.action)
                     {
                         case ActionItemSearch:
@@ -77,21 +81,30 @@ namespace Bririvel.Core
         }
         private void tImageDownload(Event lEvent)
         {
-            WebClient wc = new WebClient();
-
-            // The cover is named after the album guid in the data folder, so a later download for
-            // the same album replaces the file.
-            String imgPath = Global.GetDataPath() + lEvent.album.guid + ".jpg";
-            byte[] download = wc.DownloadData(lEvent.arg1);
-            Console.WriteLine("JE TELECHARGE" + lEvent.arg1);
-
-            System.Drawing.Image img;
-            using (MemoryStream stream = new MemoryStream(download, 0, download.Length))
+            using (WebClient wc = new WebClient())
+            try
             {
-                stream.Write(download, 0, download.Length);
-                img = System.Drawing.Image.FromStream(stream, true);
-                ImageHelper.ImageToFile(img, ImageFormat.Jpeg, imgPath);
+                // The cover is named after the album guid in the data folder, so a later download for
+                // the same album replaces the file.
+                String imgPath = Global.GetDataPath() + lEvent.album.guid + ".jpg";
+                byte[] download = wc.DownloadData(lEvent.arg1);
+                Console.WriteLine("JE TELECHARGE" + lEvent.arg1);
 
+                System.Drawing.Image img;
+                using (MemoryStream stream = new MemoryStream(download, 0, download.Length))
+                {
+                    stream.Write(download, 0, download.Length);
+                    stream.Position = 0;
+                    img = System.Drawing.Image.FromStream(stream, true);
+                    ImageHelper.ImageToFile(img, ImageFormat.Jpeg, imgPath);
+
+                }
+            }
+            catch (Exception e)
+            {
+                // A cover that can't be had leaves the album as it is; the thread goes on.
+                Console.WriteLine(e.Message);
+                return;
             }
             // Runs only after the file is written, and is skipped when no theme manager exists
             // yet.
@@ -159,7 +172,8 @@ namespace Bririvel.Core
             lEvent.action = ActionItemSearch;
             lEvent.album = album;
 
-            lesEvents.Enqueue(lEvent);
+            lock (lesEvents)
+                lesEvents.Enqueue(lEvent);
         }
 
         internal void DownloadImageFromAlbum(Album album, CDTexture cDCase)
@@ -186,7 +200,8 @@ namespace Bririvel.Core
                 lEvent.arg1 = image_url;
                 lEvent.oArg1 = cDCase;
 
-                lesEvents.Enqueue(lEvent);
+                lock (lesEvents)
+                    lesEvents.Enqueue(lEvent);
             }
         }
 

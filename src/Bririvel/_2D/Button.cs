@@ -178,6 +178,7 @@ public class Button : Bririvel.Core.Objet
             
 			if(e.X>X && e.X<X+SX && e.Y>Y && e.Y<Y+SY && lclicked_inside && al!=null)
 			{
+                lclicked_inside=false;
                 al();
 				return true;
 			}

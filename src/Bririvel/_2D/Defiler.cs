@@ -131,7 +131,8 @@ namespace Bririvel._2D
             // Bouton sur le slider.
             if (tex_sel_button != null)
             {
-                Bririvel.Core.Global.g_sprite.Draw2D(tex_sel_button, new PointF(0, 0), 0f, new PointF(X + this.v, Y), Color.FromArgb((int)(cur_alpha * Bririvel.Core.Global.g_alpha), Color.White));
+                if (!this.lclicked_inside)
+                    Bririvel.Core.Global.g_sprite.Draw2D(tex_sel_button, new PointF(0, 0), 0f, new PointF(X + this.v, Y), Color.FromArgb((int)(cur_alpha * Bririvel.Core.Global.g_alpha), Color.White));
                 // While dragging, the knob shows at half opacity both at its playback position and
                 // at the drag offset vv.
                 if (this.lclicked_inside)

@@ -25,7 +25,6 @@ namespace Bririvel._2D
             dest_alpha = 0;
             this.off_alpha = off_alpha;
             this.on_alpha = on_alpha;
-            this.on_alpha = 255;
             this.tooltip = tooltip;
         }
 

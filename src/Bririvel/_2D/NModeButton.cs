@@ -122,6 +122,7 @@ namespace Bririvel._2D
             
             if (e.X > X && e.X < X + SX && e.Y > Y && e.Y < Y + SY && lclicked_inside && am!=null)
             {
+                lclicked_inside=false;
                 cur_mode++;
                 if (cur_mode >= n)
                 {

@@ -137,6 +137,7 @@ namespace Bririvel._2D
         {
             X = rx;
             Y = ry;
+            pos = 0;
         }
 
         internal void SetPosition(int newpos)

@@ -168,6 +168,7 @@ namespace Bririvel._3D
             // Mesh.Box has only position and normal, so it is cloned with one texture coordinate
             // set added.
             Mesh texturedBox = box.Clone(box.Options.Value, VertexFormats.PositionNormal | VertexFormats.Texture1, box.Device);
+            box.Dispose();
             return SetTextureCoordinates(texturedBox);
         }
 
@@ -175,6 +176,7 @@ namespace Bririvel._3D
         protected Mesh TextureBox2(Mesh box)
         {
             Mesh texturedBox = box.Clone(box.Options.Value, VertexFormats.PositionNormal | VertexFormats.Texture1, box.Device);
+            box.Dispose();
             return SetTextureCoordinates2(texturedBox);
         }    
 

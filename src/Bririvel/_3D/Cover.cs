@@ -353,6 +353,7 @@ namespace Bririvel._3D
 				{
 					this.index++;
 					this.SetAlbumFromIndex(this.album);
+					this.slider.SetPosition(this.index);
 				}
 
 			lastMove = DateTime.Now;

@@ -306,7 +306,8 @@ namespace Bririvel._3D
 
         /// <summary>
         /// current_percent = 100 * index / (Count - 1); for example, index 50 of 101 albums gives
-        /// 50. If the album is not found, index stays 0. With duplicates, the last match wins.
+        /// 50, and a single album gives 0. If the album is not found, index stays 0. With
+        /// duplicates, the last match wins.
         /// </summary>
         private void computeCurrentPercent()
         {
@@ -319,7 +320,7 @@ namespace Bririvel._3D
                 }
             }
             long total = Global.g_albumLoader.lesAlbums.Count - 1;
-            current_percent = 100f * index / total;
+            current_percent = total > 0 ? 100f * index / total : 0;
         }
         public float getCurrentPercent()
         {

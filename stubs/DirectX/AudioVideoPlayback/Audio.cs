@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Microsoft.DirectX.AudioVideoPlayback
 {
-    public class Audio
+    public class Audio : IDisposable
     {
         private bool paused;
 
@@ -32,6 +32,10 @@ namespace Microsoft.DirectX.AudioVideoPlayback
         public void Stop()
         {
             paused = false;
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -18,6 +18,9 @@ namespace Bririvel.Core.Audio
 			{
 				// The true argument starts playback at once. Any failure to open the file is
 				// reported as false, not thrown.
+				Stop();
+				if (dsaudio != null)
+					dsaudio.Dispose();
 				dsaudio =  new Microsoft.DirectX.AudioVideoPlayback.Audio(_fileName, true);
 				return true;
 			} 

@@ -109,7 +109,8 @@ namespace Bririvel.Core.Audio
                 if (mySong == null)
                     return;
                 ab = mySong.Path;
-                if (ab == String.Empty)
+                // A remote song whose address could not be had has none.
+                if (String.IsNullOrEmpty(ab))
                     return;
 
 

@@ -87,7 +87,7 @@ namespace Bririvel.Core.Hotkey
                 case Keys.ShiftKey:
                     isShift = false;
                     break;
-                case Keys.Alt:
+                case Keys.Menu:
                     isAlt = false;
                     break;
                 case Keys.LWin:
@@ -132,7 +132,7 @@ namespace Bririvel.Core.Hotkey
                 case Keys.ShiftKey:
                     isShift = true;
                     break;
-                case Keys.Alt:
+                case Keys.Menu:
                     isAlt = true;
                     break;
                 case Keys.LWin:

@@ -45,7 +45,7 @@ namespace Bririvel.Core.SongType
             }
             catch
             {
-
+                Global.ForceDisplay("Can't reach the music service", 2);
             }
         }
 
