@@ -87,13 +87,14 @@ namespace Bririvel.Core
 			Hashtable ht = new Hashtable();
 			foreach (Song song in songs)
 			{
-				temp v = (temp)ht[song.getAlbumName() + "\n" + song.getArtistName()];
+				string tag = song.getAlbumName() + "\n" + song.getArtistName();
+				temp v = (temp)ht[tag];
 				
 				if (v == null)
 				{
 					temp v2 = new temp();
 					v2.value=1;
-					ht[song.getAlbumName() + "\n" + song.getArtistName()] = v2;
+					ht[tag] = v2;
 				}
 				else
 				{

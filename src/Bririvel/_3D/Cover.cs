@@ -351,9 +351,8 @@ namespace Bririvel._3D
 			if (this.has_slider)
 				if (this.index <= this.album.songs.Count - this.songDisplayers.Length)
 				{
-					this.index++;
-					this.SetAlbumFromIndex(this.album);
-					this.slider.SetPosition(this.index);
+					// Through the slider, as GoUp, so its position follows the list.
+					this.slider.SetPosition(this.index + 1);
 				}
 
 			lastMove = DateTime.Now;
