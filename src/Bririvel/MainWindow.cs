@@ -270,13 +270,13 @@ namespace Bririvel
             Properties.Settings.Default.Form1WindowState = Global.g_form.WindowState;
             
             // on ne peut créer un nouveau theme qu'à la fin d'un render. pour ne pas merder avec les vertex buffer.
-            if (Global.g_themeManager2 != null)
+            if (Global.g_nextThemeManager != null)
             {
                 // The swap happens before BeginScene. The new theme gets OnCreateDevice and then
                 // OnResetDevice, the same order the framework uses, before it draws, and the cover
                 // is pointed at its current album.
-                Global.g_themeManager = Global.g_themeManager2;
-                Global.g_themeManager2 = null;
+                Global.g_themeManager = Global.g_nextThemeManager;
+                Global.g_nextThemeManager = null;
 
                 Global.g_themeManager.OnCreateDevice(Global.g_device);
                 Global.g_themeManager.OnResetDevice();
@@ -294,8 +294,8 @@ namespace Bririvel
             {
                 device.BeginScene();
                 b = true;
-                // While g_refresing is set, the theme is skipped but the GUI is still drawn.
-                if (!Global.g_refresing)
+                // While g_refreshing is set, the theme is skipped but the GUI is still drawn.
+                if (!Global.g_refreshing)
                 {
                     if (Global.g_themeManager != null)
                     {
@@ -361,7 +361,7 @@ namespace Bririvel
                 }
         }
 
-        bool isActiv()
+        bool isActive()
         {
             return Global.g_sampleFrameWork.getState().IsActive;
         }
@@ -369,7 +369,7 @@ namespace Bririvel
         public void OnGKeyPress(object sender, KeyPressEventArgs e)
         {
             // Key presses are ignored while the framework window is inactive.
-            if (!isActiv())
+            if (!isActive())
                 return;
 
             Album album = null;

@@ -47,7 +47,7 @@ namespace Bririvel.Tests
 
         public static void WaitLibrary()
         {
-            Wait(() => !Global.g_refresing && Global.g_themeManager != null && Global.g_themeManager2 == null, 60);
+            Wait(() => !Global.g_refreshing && Global.g_themeManager != null && Global.g_nextThemeManager == null, 60);
         }
 
         public static Album AlbumNamed(string fullname)

@@ -86,7 +86,7 @@ namespace Bririvel.Tests
                 AlbumLoader old = Ui(() => Global.g_albumLoader);
                 // The progress starts at 0, not where the last scan ended.
                 Assert.Equal(0, Ui(() => { Global.Refresh(); return Global.g_refresh_percent; }));
-                Wait(() => Global.g_themeManager != null && Global.g_albumLoader != old && !Global.g_refresing, 60);
+                Wait(() => Global.g_themeManager != null && Global.g_albumLoader != old && !Global.g_refreshing, 60);
                 // The progress went through the two scanned albums' art.
                 Assert.Equal(50, Global.g_refresh_percent);
                 Assert.Equal(new[] { "Gamma Song", "Delta Song" }, Names(Global.g_albumPlaylist));

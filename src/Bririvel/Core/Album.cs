@@ -62,53 +62,53 @@ namespace Bririvel.Core
 			FileInfo[] rgFi = di.GetFiles("*.*");
 			// Mono lists a folder in no set order; tracks go by file name, as Windows lists them.
 			Array.Sort(rgFi, (f1, f2) => string.CompareOrdinal(f1.Name, f2.Name));
-			bool b;
+			bool isMusicFile;
 			foreach (FileInfo fi in rgFi)
 			{
-				b = false;
+				isMusicFile = false;
 				for (int j = 0; j < type_ok.Length; j++)
 				{
 					if (fi.Extension.ToLower().Equals(type_ok[j].ToLower())  && !type_ok[j].ToLower().Equals(".m3u") )
 					{
-						b = true;
+						isMusicFile = true;
 						break;
 					}
 				}
-				if (b)
+				if (isMusicFile)
 				{
-					Song pm = SongManager.GetSongFromFileInfo(fi);
+					Song song = SongManager.GetSongFromFileInfo(fi);
 					// Tags are read here so that getAlbumName and getArtistName below have values.
-					pm.GetInfo();
-					songs.Add(pm);
+					song.GetInfo();
+					songs.Add(song);
 				}
 			}
 
 			// look for best tag: the album and artist tags that most songs carry
-			Hashtable ht = new Hashtable();
+			Hashtable tagCounts = new Hashtable();
 			foreach (Song song in songs)
 			{
 				string tag = song.getAlbumName() + "\n" + song.getArtistName();
-				temp v = (temp)ht[tag];
+				Counter count = (Counter)tagCounts[tag];
 				
-				if (v == null)
+				if (count == null)
 				{
-					temp v2 = new temp();
-					v2.value=1;
-					ht[tag] = v2;
+					Counter newCount = new Counter();
+					newCount.value=1;
+					tagCounts[tag] = newCount;
 				}
 				else
 				{
-					v.value++;
+					count.value++;
 				}
 			}
-			int  pourcents = 0 ;
+			int  bestCount = 0 ;
 			Song best_song = null ;
 			foreach (Song song in songs)
 			{
-				temp vv = (temp)ht[song.getAlbumName() + "\n" + song.getArtistName()];
-				if (vv != null && vv.value>pourcents)
+				Counter count = (Counter)tagCounts[song.getAlbumName() + "\n" + song.getArtistName()];
+				if (count != null && count.value>bestCount)
 				{
-					pourcents = vv.value;
+					bestCount = count.value;
 					best_song = song;
 				}
 			}

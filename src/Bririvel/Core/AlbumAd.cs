@@ -31,9 +31,9 @@ namespace Bririvel.Core
                 Global.Open(ad.Url);
             return true;
         }
-        internal void BackupAd(com.bririvel.ad.Ad ad, System.Drawing.Bitmap bbmp, bool right)
+        internal void BackupAd(com.bririvel.ad.Ad ad, System.Drawing.Bitmap picture, bool right)
         {
-            bmp = (System.Drawing.Bitmap) bbmp.Clone();
+            bmp = (System.Drawing.Bitmap) picture.Clone();
             if (right)
             { 
                 lastUpdate = DateTime.Now;

@@ -125,7 +125,7 @@ namespace Bririvel.Core
             
         }
 
-        public void AlbumArtToDDS(Microsoft.DirectX.Direct3D.Device device)
+        public void AlbumArtToThumbnails(Microsoft.DirectX.Direct3D.Device device)
         {
             for (int i = 0; i < lesAlbums.Count; i++)
             {
@@ -175,17 +175,17 @@ namespace Bririvel.Core
             path = Global.g_basepath + "\\data\\albums.xml";
 
             lesAlbums = new ArrayList();
-            bool fileexists = false;
+            bool loaded = false;
             if (File.Exists(path) && forcedelete==false)
             {
                 try
                 {
                     loadFromXml(path);
-                    fileexists = true;
+                    loaded = true;
                 }
                 catch (Exception e)
                 {
-                    fileexists = false;
+                    loaded = false;
                     lesAlbums.Clear();
                     lesAlbums = new ArrayList();
 #if DEBUG
@@ -193,7 +193,7 @@ namespace Bririvel.Core
 #endif
                 }
             }
-            if (fileexists == false || forcedelete==true)
+            if (loaded == false || forcedelete==true)
             {
                 try
                 {
@@ -218,7 +218,7 @@ namespace Bririvel.Core
                     }
 
                  parseAlbums();
-                 AlbumArtToDDS(Global.g_device);
+                 AlbumArtToThumbnails(Global.g_device);
 
                 saveToXml();
 
@@ -232,15 +232,15 @@ namespace Bririvel.Core
         #endregion
 
         #region get existing albums
-        internal Album FindAlbum(String p)
+        internal Album FindAlbum(String search)
         {
-            p = p.ToLower();
+            search = search.ToLower();
             foreach (Album a in lesAlbums)
             {
                 if(a.name!=null)
                 {
                     String s=a.name.ToLower();
-                    if(s.Contains(p))
+                    if(s.Contains(search))
                     {
                         return a;
                     }
@@ -248,7 +248,7 @@ namespace Bririvel.Core
                 if (a.artist != null)
                 {
                     String s = a.artist.ToLower();
-                    if (s.Contains(p))
+                    if (s.Contains(search))
                     {
                         return a;
                     }
@@ -256,7 +256,7 @@ namespace Bririvel.Core
                 if (a.fullname != null)
                 {
                     String s = a.fullname.ToLower();
-                    if (s.Contains(p))
+                    if (s.Contains(search))
                     {
                         return a;
                     }
@@ -264,9 +264,9 @@ namespace Bririvel.Core
             }
             return null;
         }
-        internal SongType.Song FindSong(String p,ref Album resalbum)
+        internal SongType.Song FindSong(String search,ref Album resalbum)
         {
-            p = p.ToLower();
+            search = search.ToLower();
             foreach (Album a in lesAlbums)
             {             
                
@@ -275,7 +275,7 @@ namespace Bririvel.Core
                 {
                     String t=s.Name;
                     t = t.ToLower();
-                    if(t.Contains(p))
+                    if(t.Contains(search))
                     {
                         resalbum=a;
                         return s;
@@ -294,8 +294,8 @@ namespace Bririvel.Core
             lesAlbums.Add(albumplaylist);
             Global.g_albumPlaylist = albumplaylist;
 
-            decimal nbrCustomPlaylist = Settings.Default.NbrSuggestedAlbum;
-            nbrCustomPlaylist = 7;
+            decimal nbrPromoAlbums = Settings.Default.NbrSuggestedAlbum;
+            nbrPromoAlbums = 7;
 
             MusicWebService isAlive2ws = new MusicWebService();
 
@@ -317,8 +317,8 @@ namespace Bririvel.Core
                     isAlive2ws.Timeout = 3000; // wait for 3 seconds after this state we stop
                 }
 
-                string newversion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                Global.g_isAlive2 = isAlive2ws.IsAlive2(newversion,Settings.Default.NbrUse);
+                string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+                Global.g_isAlive2 = isAlive2ws.IsAlive2(version,Settings.Default.NbrUse);
             }
             catch
             {
@@ -330,7 +330,7 @@ namespace Bririvel.Core
 
             if (Global.g_isAlive2.showmusic == true)
             {
-                for (int i = 0; i < nbrCustomPlaylist; i++)
+                for (int i = 0; i < nbrPromoAlbums; i++)
                 {
                     AlbumPromo ap = new AlbumPromo(i);
                     lesAlbums.Add(ap);
@@ -339,7 +339,7 @@ namespace Bririvel.Core
 
 
             XmlTextReader xmlr=null;
-            int j = 11;
+            int adInterval = 11;
             int alternateloop = 9999;
             try
             {
@@ -358,7 +358,7 @@ namespace Bririvel.Core
                         {
                             // alternates albums and ad spots
                             alternateloop++;
-                            if (alternateloop > j)
+                            if (alternateloop > adInterval)
                             {
                                 alternateloop = 0;
                                 AlbumAd aa = new AlbumAd();
@@ -458,7 +458,7 @@ namespace Bririvel.Core
 
         private void saveToXml()
         {
-            XmlTextWriter xtw = new XmlTextWriter(path, System.Text.ASCIIEncoding.UTF8);
+            XmlTextWriter xtw = new XmlTextWriter(path, System.Text.Encoding.UTF8);
             xtw.Formatting = Formatting.Indented;
             xtw.Indentation = 3;
             xtw.IndentChar = ' ';
@@ -517,11 +517,11 @@ namespace Bririvel.Core
 
         internal int AffichePlaylist(Album album)
         {
-            Type a = Type.GetType("Bririvel.Core.AlbumPlaylist");
+            Type playlistType = Type.GetType("Bririvel.Core.AlbumPlaylist");
             for (int i = 0; i < lesAlbums.Count; i++)
             {
 
-                if ((Type)lesAlbums[i].GetType() == a)
+                if (lesAlbums[i].GetType() == playlistType)
                 {
                     lesAlbums.RemoveAt(i);
                     break;
@@ -541,10 +541,10 @@ namespace Bririvel.Core
             return 0;
         }
 
-        internal Album getModuloAlbum(int p)
+        internal Album getModuloAlbum(int index)
         {
            if(lesAlbums!=null&&lesAlbums.Count>0)
-                return (Album)lesAlbums[p % lesAlbums.Count];
+                return (Album)lesAlbums[index % lesAlbums.Count];
            else
                return null;
         }

@@ -26,7 +26,7 @@ namespace Bririvel.Core
         public static Song g_currentPlayingSong = null;
 
         public static ThemeManager g_themeManager = null;
-        public static ThemeManager g_themeManager2 = null;
+        public static ThemeManager g_nextThemeManager = null;
         public static Gui g_gui = null;
         public static int g_window_sx = 0;
         public static int g_window_sy = 0;
@@ -75,7 +75,7 @@ namespace Bririvel.Core
         public static MainWindow g_mainWindow;
         public static WebThread g_webThread;
 
-        public static bool g_refresing = false;
+        public static bool g_refreshing = false;
         public static int g_refresh_percent = 0;
 
         public static string[] g_FileTypes;
@@ -321,24 +321,24 @@ namespace Bririvel.Core
                                 //ok on passe a la prochaine soluce !
                                 //on va detecter l'album d'apres qui est pas une playlist
 
-                                int index3 = g_albumLoader.lesAlbums.IndexOf(getCurrentPlayingAlbum());
-                                bool flagok = false;
+                                int albumIndex = g_albumLoader.lesAlbums.IndexOf(getCurrentPlayingAlbum());
+                                bool found = false;
                                 Album first = null;
-                                if (index3 != -1)
+                                if (albumIndex != -1)
                                 {
-                                    while (flagok == false)
+                                    while (found == false)
                                     {
-                                        index3++;
-                                        if (index3 >= g_albumLoader.lesAlbums.Count)
+                                        albumIndex++;
+                                        if (albumIndex >= g_albumLoader.lesAlbums.Count)
                                         {
-                                            index3 = 0;
+                                            albumIndex = 0;
                                             return;
                                         }
-                                        Album al = (Album)g_albumLoader.lesAlbums[index3];
+                                        Album al = (Album)g_albumLoader.lesAlbums[albumIndex];
                                         if (!(al is AlbumPlaylist) && !(al is AlbumPromo) && !(al is AlbumAd))
                                         {
-                                            flagok = true;
-                                            first = (Album)g_albumLoader.lesAlbums[index3];
+                                            found = true;
+                                            first = (Album)g_albumLoader.lesAlbums[albumIndex];
 
 
                                         }
@@ -537,8 +537,8 @@ namespace Bririvel.Core
         {
             g_albumLoader = new AlbumLoader(g_device,true);
             g_albumLoader.OnCreateDevice();
-            g_themeManager2 = new ThemeManager();
-            g_refresing = false;
+            g_nextThemeManager = new ThemeManager();
+            g_refreshing = false;
         }
 
         private static void RefreshWindow()
@@ -555,7 +555,7 @@ namespace Bririvel.Core
 
             g_themeManager = null;
 
-            g_refresing = true;
+            g_refreshing = true;
             g_refresh_percent = 0;
             g_albumPlaylist.RefreshPlaylistFile();
 
@@ -573,7 +573,7 @@ namespace Bririvel.Core
 
             g_themeManager = null;
 
-            g_themeManager2 = new ThemeManager();
+            g_nextThemeManager = new ThemeManager();
 
 
         }
@@ -799,10 +799,10 @@ namespace Bririvel.Core
             }
         }
 
-        internal static void ForceDisplay(string p, int p_2)
+        internal static void ForceDisplay(string text, int seconds)
         {
-            g_ForceDisplay = p;
-            g_ForceDisplayTime = p_2;
+            g_ForceDisplay = text;
+            g_ForceDisplayTime = seconds;
 
         }
 
@@ -836,9 +836,8 @@ namespace Bririvel.Core
 
         public static void computeVolumeToolTip()
         {
-            int v = (int)(cur_volume * 100.0f / 255.0f);
-            string s = "Volume : " + v.ToString() + "%";
-            g_ForceDisplay = s;
+            int percent = (int)(cur_volume * 100.0f / 255.0f);
+            g_ForceDisplay = "Volume : " + percent.ToString() + "%";
             g_ForceDisplayTime = 1;
         }
 
@@ -888,15 +887,14 @@ namespace Bririvel.Core
         internal static void CheckForUpdate()
         {
             // Call the web service's method.
-            MusicWebService v = new MusicWebService();
+            MusicWebService service = new MusicWebService();
        
 
             try
             {
-                v.Timeout = 3000;
+                service.Timeout = 3000;
             
-                Version vers = Assembly.GetExecutingAssembly().GetName().Version;
-                g_isAlive2 = v.IsAlive2(vers.ToString(), -1);
+                g_isAlive2 = service.IsAlive2(Assembly.GetExecutingAssembly().GetName().Version.ToString(), -1);
 
             }
             catch

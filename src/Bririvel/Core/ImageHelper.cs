@@ -15,7 +15,7 @@ namespace Bririvel.Core
                 //Set a default scale
                 float ratio;
                 //Width of the scaled image inside the texture
-                int checkValue;
+                int thumbWidth;
                 //Height of the scaled image inside the texture
                 int thumbHeight;
                 //Set the height and width of the texture
@@ -24,7 +24,7 @@ namespace Bririvel.Core
                 //Test to see if the image is being scaled by width or height, and adjust accordingly
                 if (origImage.Width > origImage.Height)
                 {
-                    checkValue = maxThumbWidth;
+                    thumbWidth = maxThumbWidth;
                     ratio = (float)maxThumbWidth / (float)origImage.Width;
                     thumbHeight = System.Convert.ToInt32(origImage.Height * ratio);
                 }
@@ -32,7 +32,7 @@ namespace Bririvel.Core
                 {
                     thumbHeight = maxThumbHeight;
                     ratio = (float)maxThumbHeight / (float)origImage.Height;
-                    checkValue = System.Convert.ToInt32(origImage.Width * ratio);
+                    thumbWidth = System.Convert.ToInt32(origImage.Width * ratio);
                 }
 
                 //Create the new image object using a the axises we retrieved from the settings
@@ -46,8 +46,8 @@ namespace Bririvel.Core
                 graphic.SmoothingMode = SmoothingMode.HighQuality;
                 graphic.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 //Create the rectangle
-                Rectangle rectangle = new Rectangle((maxThumbWidth - checkValue) / 2, (maxThumbHeight - thumbHeight) / 2,
-                    checkValue, thumbHeight);
+                Rectangle rectangle = new Rectangle((maxThumbWidth - thumbWidth) / 2, (maxThumbHeight - thumbHeight) / 2,
+                    thumbWidth, thumbHeight);
                 graphic.DrawImage(origImage, rectangle);
 
                 //Save the image to the appropriate location using the format we want

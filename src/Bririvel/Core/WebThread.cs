@@ -148,8 +148,7 @@ namespace Bririvel.Core
                     foreach (Items itemse in itemses)
                         // Get the list of items
                     {
-                        List<Item> itemList = itemse.Item;
-                        return itemList;
+                        return itemse.Item;
                     }
                 return null;
             }
@@ -176,7 +175,7 @@ namespace Bririvel.Core
                 lesEvents.Enqueue(lEvent);
         }
 
-        internal void DownloadImageFromAlbum(Album album, CDTexture cDCase)
+        internal void DownloadImageFromAlbum(Album album, CDTexture cdTexture)
         {
 
             // A cover download is tried at most once per album, even when no image URL turns up.
@@ -198,7 +197,7 @@ namespace Bririvel.Core
                 lEvent.action = ActionImageDownload;
                 lEvent.album = album;
                 lEvent.arg1 = image_url;
-                lEvent.oArg1 = cDCase;
+                lEvent.oArg1 = cdTexture;
 
                 lock (lesEvents)
                     lesEvents.Enqueue(lEvent);

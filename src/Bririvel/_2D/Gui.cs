@@ -225,7 +225,7 @@ namespace Bririvel._2D
             }
             else
             {
-                if (Global.g_refresing)
+                if (Global.g_refreshing)
                 {
                     Global.g_text = "Refreshing library : " + Global.g_refresh_percent + "%";
                 }

@@ -5,7 +5,7 @@ namespace Bririvel.Core.Advertisement
     class AdManager
     {
         private static com.bririvel.ad.Ad[] ads;
-        private static Random r;
+        private static Random random;
 
         static AdManager()
         {
@@ -22,12 +22,12 @@ namespace Bririvel.Core.Advertisement
             ads[2].Name = "Advertise your business";
             ads[2].Name2 = "on Bririvel";
             ads[2].Url = "http://www.bririvel.example/Ad/?ref=3";
-            r = new Random(DateTime.Now.Second);
+            random = new Random(DateTime.Now.Second);
         }
-        public static com.bririvel.ad.Ad getRandomLocalAd(out int n)
+        public static com.bririvel.ad.Ad getRandomLocalAd(out int index)
         {
-            int i = (int)Math.Floor(r.NextDouble() * 2.99);
-            n = i;
+            int i = (int)Math.Floor(random.NextDouble() * 2.99);
+            index = i;
             return ads[i];
         }
     }

@@ -76,10 +76,10 @@ namespace Bririvel.Core.Hotkey
 
         /// <summary>
         /// Runs the action only when the phase, the key and all four modifiers match. A non-global
-        /// hotkey also needs isActiv.
+        /// hotkey also needs isActive.
         /// </summary>
         public bool checkMatch(KeyEventArgs e, bool isAlt, bool isShift,
-            bool isWindows, bool isControl, bool isActiv, bool isUp)
+            bool isWindows, bool isControl, bool isActive, bool isUp)
         {
             // Each hotkey fires on exactly one phase: key up when onUpOnly is set, key down
             // otherwise.
@@ -116,7 +116,7 @@ namespace Bririvel.Core.Hotkey
             {
                 return false;
             }
-            if (!isGlobal && !isActiv)
+            if (!isGlobal && !isActive)
             {
                 return false;
             }

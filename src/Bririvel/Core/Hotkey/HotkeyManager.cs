@@ -13,7 +13,7 @@ namespace Bririvel.Core.Hotkey
 
         private List<Hotkey> listHotkeys;
         public List<HotkeyEvent> listHotkeyEvents;
-        bool isActiv()
+        bool isActive()
         {
             return (Global.g_sampleFrameWork.getState().IsActive);
         }
@@ -97,7 +97,7 @@ namespace Bririvel.Core.Hotkey
                 default:
                     foreach (HotkeyEvent h in listHotkeyEvents)
                     {
-                        if (h.checkMatch(e, isAlt, isShift, isWindows, isControl, isActiv(),true))
+                        if (h.checkMatch(e, isAlt, isShift, isWindows, isControl, isActive(),true))
                         {
                             e.Handled = true;
                             break;
@@ -142,7 +142,7 @@ namespace Bririvel.Core.Hotkey
                 default:
                     foreach (HotkeyEvent h in listHotkeyEvents)
                     {
-                        if (h.checkMatch(e, isAlt, isShift, isWindows, isControl, isActiv(), false))
+                        if (h.checkMatch(e, isAlt, isShift, isWindows, isControl, isActive(), false))
                         {
                             e.Handled = true;
                             break;

@@ -3,7 +3,7 @@ namespace Bririvel.Core
     /// <summary>
     /// Holds a single integer in a public field.
     /// </summary>
-    class temp
+    class Counter
     {
         public int value;
     }
