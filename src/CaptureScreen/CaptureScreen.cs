@@ -24,7 +24,7 @@ namespace CaptureScreen
             if (hBitmap != IntPtr.Zero)
             {
 
-                IntPtr hOld = (IntPtr)PlatformInvokeGDI32.SelectObject(hMemDC, hBitmap);
+                IntPtr hOld = PlatformInvokeGDI32.SelectObject(hMemDC, hBitmap);
                 PlatformInvokeGDI32.BitBlt(hMemDC, 0, 0, size.cx, size.cy, hDC, 0, 0, PlatformInvokeGDI32.SRCCOPY);
                 PlatformInvokeGDI32.SelectObject(hMemDC, hOld);
                 PlatformInvokeGDI32.DeleteDC(hMemDC);

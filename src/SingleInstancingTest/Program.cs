@@ -38,18 +38,18 @@ namespace SingleInstancingTest
 			else
 			{
 
-				string oMessage = "";
+				string message = "";
 
 				foreach (string s in args)
 				{
-					oMessage += s;
-					oMessage += ";";
+					message += s;
+					message += ";";
 				}
 			
 
 				try
 				{
-					tracker.SendMessageToFirstInstance(oMessage);
+					tracker.SendMessageToFirstInstance(message);
 				}
 				catch
 				{
@@ -89,9 +89,9 @@ namespace SingleInstancingTest
 			}
 			catch (Exception)
 			{
-				DialogResult resx = MessageBox.Show(null, "There were a problem during DirectX initialization. Do you want to go online to find a solution ?", "DirectX error", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+				DialogResult result = MessageBox.Show(null, "There were a problem during DirectX initialization. Do you want to go online to find a solution ?", "DirectX error", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
-				if (resx == DialogResult.Yes)
+				if (result == DialogResult.Yes)
 				{
 					System.Diagnostics.Process.Start("http://www.media-player.example/Reqs/"); 
 					return;

@@ -190,8 +190,8 @@ namespace Bririvel.Core.Audio
 
 
 
-            string defaultPlugins = Bass.BASS_GetConfigString(BASSConfig.BASS_CONFIG_NET_AGENT);
-            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_NET_AGENT, defaultPlugins);
+            string netAgent = Bass.BASS_GetConfigString(BASSConfig.BASS_CONFIG_NET_AGENT);
+            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_NET_AGENT, netAgent);
 
             Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_MAXVOL, 100);
             Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_NET_PREBUF, 0);
@@ -232,7 +232,7 @@ namespace Bririvel.Core.Audio
                     Global.Next();
             }
 
-            return 100f * ((float)pos / (float)len);
+            return 100f * ((float)pos / len);
         }
 
         public bool Pause()
@@ -260,7 +260,7 @@ namespace Bririvel.Core.Audio
                 return;
             }
             long len = Bass.BASS_ChannelGetLength(_stream);
-            long pos = (long)((float)len * percent / 100f);
+            long pos = (long)(len * percent / 100f);
             Bass.BASS_ChannelSetPosition(_stream, pos);
         }
 
@@ -270,7 +270,7 @@ namespace Bririvel.Core.Audio
             {
                 return;
             }
-            Bass.BASS_ChannelSetAttributes(_stream, 0, (int)(100f * (float)volume / 255f), -101);
+            Bass.BASS_ChannelSetAttributes(_stream, 0, (int)(100f * volume / 255f), -101);
 
         }
 

@@ -20,9 +20,9 @@ namespace Bririvel.Core.Audio
 
         public HttpPlayer()
         {
-            myStreamCreateURL = new DOWNLOADPROC(MyDownloadProc);
+            downloadProc = new DOWNLOADPROC(MyDownloadProc);
         }
-        private DOWNLOADPROC myStreamCreateURL;
+        private DOWNLOADPROC downloadProc;
         private void MyDownloadProc(IntPtr buffer, int length, int user)
         {
             if (buffer != IntPtr.Zero && length == 0)
@@ -44,7 +44,7 @@ namespace Bririvel.Core.Audio
 
             try
             {
-                newstream = Bass.BASS_StreamCreateURL(_fileName, 0, BASSStream.BASS_STREAM_STATUS, myStreamCreateURL, 0);
+                newstream = Bass.BASS_StreamCreateURL(_fileName, 0, BASSStream.BASS_STREAM_STATUS, downloadProc, 0);
             }
 
             catch

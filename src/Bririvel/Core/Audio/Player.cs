@@ -93,9 +93,8 @@ namespace Bririvel.Core.Audio
         internal static void PlayFileSong(FileSong fileSong)
         {
             Global.g_currentPlayingSong = fileSong;
-            string ab = fileSong.Path;
 
-            if (mBassPlayer.Play(ab))
+            if (mBassPlayer.Play(fileSong.Path))
                 cPlayer = mBassPlayer;
             else
                 Global.ForceDisplay("Unsupported file type", 2);
@@ -103,21 +102,21 @@ namespace Bririvel.Core.Audio
 
         public static void PlayThreadLoop()
         {
-            string ab;
+            string path;
             lock (sem)
             {
                 if (mySong == null)
                     return;
-                ab = mySong.Path;
+                path = mySong.Path;
                 // A remote song whose address could not be had has none.
-                if (String.IsNullOrEmpty(ab))
+                if (String.IsNullOrEmpty(path))
                     return;
 
 
                 Global.g_text = "Buffering...";
-                BassPlayer p = ab.StartsWith("http://") ? mHttpPlayer : mBassPlayer;
-                if (p.Play(ab))
-                    cPlayer = p;
+                BassPlayer player = path.StartsWith("http://") ? mHttpPlayer : mBassPlayer;
+                if (player.Play(path))
+                    cPlayer = player;
                 else
                     Global.ForceDisplay("Unsupported file type", 2);
             }

@@ -34,15 +34,15 @@ namespace Bririvel.Core.Hotkey
             this.desc = desc;
             this.uId = uId;
             this.hotKeyAction += target;
-            String tmp = Properties.Settings.Default.Hotkeys;
+            String hotkeys = Properties.Settings.Default.Hotkeys;
             // A missing or unreadable setting is swallowed, leaving keyCode at 0, which checkMatch
             // treats as unbound. A malformed entry keeps whatever fields were parsed before the
             // failing one.
             try
             {
-                String[] infos = tmp.Split(';');
+                String[] entries = hotkeys.Split(';');
                 String[] values;
-                foreach (String s in infos)
+                foreach (String s in entries)
                 {
                     values = s.Split(':');
                     // The loop does not stop at the first match, so a later entry with the same id

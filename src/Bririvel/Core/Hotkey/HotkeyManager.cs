@@ -65,17 +65,17 @@ namespace Bririvel.Core.Hotkey
         {
             switch (e.KeyValue)
             {
-                case 160:
-                case 161:
+                case (int)Keys.LShiftKey:
+                case (int)Keys.RShiftKey:
                     isShift = false;
                     break;
-                case 162:
-                case 163:
+                case (int)Keys.LControlKey:
+                case (int)Keys.RControlKey:
                     isControl = false;
                     break;
-                case 18:
-                case 164:
-                case 165:
+                case (int)Keys.Menu:
+                case (int)Keys.LMenu:
+                case (int)Keys.RMenu:
                     isAlt = false;
                     break;
             }
@@ -111,16 +111,16 @@ namespace Bririvel.Core.Hotkey
         {
             switch (e.KeyValue)
             {
-                case 160:
-                case 161:
+                case (int)Keys.LShiftKey:
+                case (int)Keys.RShiftKey:
                     isShift = true;
                     break;
-                case 162:
-                case 163:
+                case (int)Keys.LControlKey:
+                case (int)Keys.RControlKey:
                     isControl = true;
                     break;
-                case 164:
-                case 165:
+                case (int)Keys.LMenu:
+                case (int)Keys.RMenu:
                     isAlt = true;
                     break;
             }

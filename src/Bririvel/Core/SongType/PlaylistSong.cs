@@ -66,11 +66,11 @@ namespace Bririvel.Core.SongType
                         }
                         else
                         {
-                            Song l = SongManager.GetSongFromPathAndPlaylist(Path, line, extInf);
+                            Song song = SongManager.GetSongFromPathAndPlaylist(Path, line, extInf);
 
                             // Cleared so the metadata applies only to the line right after it.
                             extInf = null;
-                            if (l != null)
+                            if (song != null)
                             {
                                 // Only the first resolvable song is started, and only when andplay
                                 // is set; the rest are just added.
@@ -79,11 +79,11 @@ namespace Bririvel.Core.SongType
                                     if (andplay)
                                     {
                                         bFirst = false;
-                                        Global.Play(l, true);
+                                        Global.Play(song, true);
                                     }
 
                                 }
-                                l.Add(album);
+                                song.Add(album);
                             }
                         }
 

@@ -20,24 +20,24 @@ namespace Bririvel.Core.SongType
 
                 ws = new com.bririvel.music.MusicWebService();
 
-                com.bririvel.music.PromoAlbum citem = ws.GetAlbumFromGuid(new Guid(guid));
+                com.bririvel.music.PromoAlbum promoAlbum = ws.GetAlbumFromGuid(new Guid(guid));
 
                 int i = 0;
                 bool first = true;
-                foreach (com.bririvel.music.MWSSong song in citem.songs)
+                foreach (com.bririvel.music.MWSSong song in promoAlbum.songs)
                 {
-                    RemoteSong song2 = new RemoteSong(song, citem, i++);
-                    if (song2 != null)
+                    RemoteSong remoteSong = new RemoteSong(song, promoAlbum, i++);
+                    if (remoteSong != null)
                     {
                         if (first)
                         {
                             if (andplay)
                             {
                                 first = false;
-                                Bririvel.Core.Global.Play(song2, true);
+                                Bririvel.Core.Global.Play(remoteSong, true);
                             }
                         }
-                        album.Add(song2);
+                        album.Add(remoteSong);
                     }
                 }
             }

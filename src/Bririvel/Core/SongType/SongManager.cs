@@ -70,9 +70,9 @@ namespace Bririvel.Core.SongType
             return s;
         }
 
-        internal static Song GetSongFromPath(string p, Album album)
+        internal static Song GetSongFromPath(string path, Album album)
         {
-            return GetSongFromPathAndPlaylist(null, p, null);
+            return GetSongFromPathAndPlaylist(null, path, null);
         }
 
         internal static Song GetSongFromFileInfo(System.IO.FileInfo fi)
