@@ -100,7 +100,7 @@ public class Button : Bririvel.Core.Objet
             {
                 return;
             }
-            float ds=((float)dest_alpha-(float)cur_alpha)*5;	
+            float ds=(dest_alpha-cur_alpha)*5;	
 			cur_alpha += ds*elapsedTime;
 			if(cur_alpha<0) { cur_alpha = 0; }
 			if(cur_alpha>255) { cur_alpha = 255; }

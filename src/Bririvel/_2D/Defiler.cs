@@ -112,7 +112,7 @@ namespace Bririvel._2D
 
             // SX is set only in OnResetDevice, so it must run first; with SX at 0 this integer
             // division throws. Only whole tiles are drawn, and any remainder of W is left out.
-            int nbl = (int)(this.W / SX);
+            int nbl = this.W / SX;
 
             // Maps percent onto the track length SX*nbl - ADJUST, so 0 puts the knob at X and 100
             // at the far end. For example, SX 16 and W 200 give nbl 12, a length of 165, and 50%
@@ -212,13 +212,13 @@ namespace Bririvel._2D
 
             if (lclicked_inside)
             {
-                int nbl = (int)(this.W / SX);
+                int nbl = this.W / SX;
 
                 vv = e.X - clickx;
                 int minv = -0;
                 // This is the same track end as 100% in OnFrameRender. The clamp keeps v + vv
                 // within 0..maxv, so the release always yields 0..100.
-                int maxv = (int)(SX * nbl * 100 / 100 - this.ADJUST);
+                int maxv = SX * nbl * 100 / 100 - this.ADJUST;
                 if ((vv + this.v) < minv)
                 {
                     vv = (minv - this.v);
@@ -266,11 +266,11 @@ namespace Bririvel._2D
             if (lclicked_inside)
             {
                 // logique du slider.
-                int nbl = (int)(this.W / SX);
+                int nbl = this.W / SX;
 
                 // This is the inverse of the mapping in OnFrameRender, so the seek lands where the
                 // dragged knob was drawn.
-                float j = (((float)this.v) + ((float)vv)) / ((float)(SX * nbl - this.ADJUST));
+                float j = ((float)this.v + vv) / (SX * nbl - this.ADJUST);
                 float f = 100 * j;
 
                 if (Bririvel.Core.Global.g_now_playing)

@@ -54,14 +54,14 @@ namespace Bririvel._2D
                       Rectangle.Empty,
                       new SizeF(SX * lexpand, SY * lexpand),
                       new System.Drawing.PointF(SX / 2 + X - SX * lexpand / 2, SY / 2 + Y - SY * lexpand / 2),
-                      Color.FromArgb((int)(((float)cur_alpha) / 2.0f * Bririvel.Core.Global.g_alpha), glowingColor));
+                      Color.FromArgb((int)(cur_alpha / 2.0f * Bririvel.Core.Global.g_alpha), glowingColor));
                     lexpand = 1.15f;
                     Core.Global.g_sprite.Draw2D(
                       texture,
                       Rectangle.Empty,
                       new SizeF(SX * lexpand, SY * lexpand),
                       new System.Drawing.PointF(SX / 2 + X - SX * lexpand / 2, SY / 2 + Y - SY * lexpand / 2),
-                      Color.FromArgb((int)(((float)cur_alpha) * Bririvel.Core.Global.g_alpha), glowingColor));
+                      Color.FromArgb((int)(cur_alpha * Bririvel.Core.Global.g_alpha), glowingColor));
                     Bririvel.Core.Global.g_sprite.Draw2D(texture,
                         new System.Drawing.PointF(0, 0), 0, new System.Drawing.PointF(X, Y),
                         Color.FromArgb((int)(off_alpha * Bririvel.Core.Global.g_alpha), Color.White));

@@ -164,14 +164,14 @@ namespace Bririvel._2D
                 return;
             }
 
-            bool x = false;
+            bool showAdvertiser = false;
             if (Global.GetCurrentAlbum() != null)
             {
                 if (Global.GetCurrentAlbum() is AlbumAd &&
                     Global.GetCurrentAlbum().fullname2 != null &&
                     !Global.GetCurrentAlbum().fullname2.Equals(String.Empty))
                 {
-                    x = true;
+                    showAdvertiser = true;
                 }
             }
 
@@ -229,14 +229,14 @@ namespace Bririvel._2D
                 {
                     Global.g_text = "Refreshing library : " + Global.g_refresh_percent + "%";
                 }
-                if (x)
+                if (showAdvertiser)
                 {
                     // toolstring ad : nom de l'annonceur
-                    String s = Global.GetCurrentAlbum().fullname2;
-                    String s2 = Global.GetCurrentAlbum().fullname;
-                    myFont.DrawText(null, s2, new Rectangle(0, pos2 - 5, Global.g_window_sx, 128),
+                    String advertiser = Global.GetCurrentAlbum().fullname2;
+                    String albumName = Global.GetCurrentAlbum().fullname;
+                    myFont.DrawText(null, albumName, new Rectangle(0, pos2 - 5, Global.g_window_sx, 128),
                         DrawTextFormat.Center, Color.FromArgb(200, Color.White));
-                    myFont.DrawText(null, Global.g_text.Equals(s2) ? s : Global.g_text,
+                    myFont.DrawText(null, Global.g_text.Equals(albumName) ? advertiser : Global.g_text,
                         new Rectangle(0, pos, Global.g_window_sx, 128),
                         DrawTextFormat.Center, Color.FromArgb(200, Color.White));
                 }
@@ -247,14 +247,14 @@ namespace Bririvel._2D
                 }
                 
             }
-            if (!Global.g_now_searching && !x)
+            if (!Global.g_now_searching && !showAdvertiser)
             {
                 float total = Player.getTotalTime();
                 if (total != -1)
                 {
                     float cur = Player.getCurrentTime();
-                    TimeSpan ts_total = new TimeSpan((long)(total * 10000000));
-                    TimeSpan ts_cur = new TimeSpan((long)(cur * 10000000));
+                    TimeSpan ts_total = new TimeSpan((long)(total * TimeSpan.TicksPerSecond));
+                    TimeSpan ts_cur = new TimeSpan((long)(cur * TimeSpan.TicksPerSecond));
                     String s = TsToString(ts_cur) + "/" + TsToString(ts_total);
 
                     myFont2.DrawText(null, s, new Rectangle(0, pos2, Global.g_window_sx, 128),

@@ -10,21 +10,21 @@ namespace Bririvel._2D
     {
         public delegate void OnModeClick(int mode);
         protected string[] tooltips;
-        private OnModeClick am;
+        private OnModeClick modeClick;
         public event OnModeClick ModeClick
         {
             add
             {
                 lock (this)
                 {
-                    am += value;
+                    modeClick += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    am -= value;
+                    modeClick -= value;
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace Bririvel._2D
             {
                 return;
             }
-            float ds=((float)dest_alpha-(float)cur_alpha)*4;	
+            float ds=(dest_alpha-cur_alpha)*4;	
 			cur_alpha += ds*elapsedTime;
 			if(cur_alpha<0) { cur_alpha = 0; }
 			if(cur_alpha>255) { cur_alpha = 255; }
@@ -94,10 +94,10 @@ namespace Bririvel._2D
                 Texture tex = textures[cur_mode];
                 if(Enabled)
                 {
-                    float acf = 1.3f;
-                    Bririvel.Core.Global.g_sprite.Draw2D(tex, Rectangle.Empty, new SizeF(SX * acf, SY * acf), new PointF(SX / 2 + X - SX * acf / 2, SY / 2 + Y - SY * acf / 2), Color.FromArgb((int)(cur_alpha / 3 * Bririvel.Core.Global.g_alpha), 0xB0, 0xD5, 0xF3));
-                    acf = 1.15f;
-                    Bririvel.Core.Global.g_sprite.Draw2D(tex, Rectangle.Empty, new SizeF(SX * acf, SY * acf), new PointF(SX / 2 + X - SX * acf / 2, SY / 2 + Y - SY * acf / 2), Color.FromArgb((int)(cur_alpha * Bririvel.Core.Global.g_alpha), 0xB0, 0xD5, 0xF3));
+                    float lexpand = 1.3f;
+                    Bririvel.Core.Global.g_sprite.Draw2D(tex, Rectangle.Empty, new SizeF(SX * lexpand, SY * lexpand), new PointF(SX / 2 + X - SX * lexpand / 2, SY / 2 + Y - SY * lexpand / 2), Color.FromArgb((int)(cur_alpha / 3 * Bririvel.Core.Global.g_alpha), 0xB0, 0xD5, 0xF3));
+                    lexpand = 1.15f;
+                    Bririvel.Core.Global.g_sprite.Draw2D(tex, Rectangle.Empty, new SizeF(SX * lexpand, SY * lexpand), new PointF(SX / 2 + X - SX * lexpand / 2, SY / 2 + Y - SY * lexpand / 2), Color.FromArgb((int)(cur_alpha * Bririvel.Core.Global.g_alpha), 0xB0, 0xD5, 0xF3));
                     Bririvel.Core.Global.g_sprite.Draw2D(tex, new PointF(0, 0), 0, new PointF(X, Y), Color.FromArgb((int)(off_alpha*Bririvel.Core.Global.g_alpha), Color.White));
                 }
                 else
@@ -120,7 +120,7 @@ namespace Bririvel._2D
 
             MouseEventArgs e = (MouseEventArgs)e2;
             
-            if (e.X > X && e.X < X + SX && e.Y > Y && e.Y < Y + SY && lclicked_inside && am!=null)
+            if (e.X > X && e.X < X + SX && e.Y > Y && e.Y < Y + SY && lclicked_inside && modeClick!=null)
             {
                 lclicked_inside=false;
                 cur_mode++;
@@ -130,7 +130,7 @@ namespace Bririvel._2D
                 }
                 tooltip = tooltips[cur_mode];
                 Bririvel.Core.Global.g_tooltip = tooltip;
-                am(cur_mode);
+                modeClick(cur_mode);
 				return true;
 			}
 			lclicked_inside=false;

@@ -19,18 +19,18 @@ namespace Bririvel._2D
         protected int rx;
         protected int ry;
 
-        private OnSliderMove bb;
+        private OnSliderMove sliderMove;
 
         public delegate void OnSliderMove(int pos);
         public event OnSliderMove SliderMove
         {
             add
             {
-                bb += value;
+                sliderMove += value;
             }
             remove
             {
-                bb -= value;
+                sliderMove -= value;
             }
         }
 
@@ -60,7 +60,7 @@ namespace Bririvel._2D
 
         public override bool OnMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            bool ev = false;
+            bool handled = false;
             if (!Actif)
             {
                 return false;
@@ -70,7 +70,7 @@ namespace Bririvel._2D
             {
                 // c'est dans le bouton
                 inside = true;
-                ev = true;
+                handled = true;
 
             }
             else
@@ -90,7 +90,7 @@ namespace Bririvel._2D
 
             if (clicked && inside)
             {
-                ev = true;
+                handled = true;
                 int az = zy - 16;
 
                 Y = e.Y + clicked_y;
@@ -111,14 +111,14 @@ namespace Bririvel._2D
 
                 if (now_pos != pos)
                 {
-                    if (bb != null)
+                    if (sliderMove != null)
                     {
-                        bb(now_pos);
+                        sliderMove(now_pos);
                     }
                     pos = now_pos;
                 }
             }
-            return ev;
+            return handled;
         }
 
         internal void setNbrElement(int p)
@@ -128,8 +128,7 @@ namespace Bririvel._2D
 
         public override bool OnMouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            int np = pos + (e.Delta < 0 ? 1 : -1);
-            SetPosition(np);
+            SetPosition(pos + (e.Delta < 0 ? 1 : -1));
             return true;
         }
 
@@ -158,9 +157,9 @@ namespace Bririvel._2D
                 {
                     Y = zy0;
                 }
-                if (bb != null)
+                if (sliderMove != null)
                 {
-                    bb(newpos);
+                    sliderMove(newpos);
                 }
                 pos = newpos;
             }

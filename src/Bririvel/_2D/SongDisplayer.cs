@@ -12,7 +12,7 @@ namespace Bririvel._2D
     /// </summary>
     class SongDisplayer : Objet
     {
-        private static int delta_y = 190;
+        private static int delta_y = Global.g_delta_y;
 
         private int unselected_alpha;
         private int selected_alpha;
@@ -145,9 +145,8 @@ namespace Bririvel._2D
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public override bool OnMouseDoubleclick(object sender, System.Windows.Forms.MouseEventArgs e2)
+        public override bool OnMouseDoubleclick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            System.Windows.Forms.MouseEventArgs e = (System.Windows.Forms.MouseEventArgs)e2;
 
             int xpos = e.X;
             int ypos = e.Y;

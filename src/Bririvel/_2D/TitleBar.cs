@@ -64,18 +64,17 @@ namespace Bririvel._2D
 
         public override void OnFrameRender()
         {
-            Color fr = Color.FromArgb((int)((float)cur_alpha * Global.g_alpha), Color.FromArgb(192, 192, 192));
-            Color f = Color.FromArgb((int)((float)cur_alpha * Global.g_alpha), Color.FromArgb(192, 192, 192));
-            Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(Global.g_window_sx, YY), new PointF(0, 0), Color.FromArgb((int)((float)cur_alpha * Global.g_alpha), Color.FromArgb(95, 95, 118)));
+            Color fr = Color.FromArgb((int)(cur_alpha * Global.g_alpha), Color.FromArgb(192, 192, 192));
+            Color f = Color.FromArgb((int)(cur_alpha * Global.g_alpha), Color.FromArgb(192, 192, 192));
+            Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(Global.g_window_sx, YY), new PointF(0, 0), Color.FromArgb((int)(cur_alpha * Global.g_alpha), Color.FromArgb(95, 95, 118)));
 
             Global.g_sprite.Transform = Matrix.Identity;
-            string Version = "Bririvel v";
-            titleFont.DrawText(Global.g_sprite, Version + ver.ToString(2), new Rectangle(4, 1, 640, 20), DrawTextFormat.None, f);
+            titleFont.DrawText(Global.g_sprite, "Bririvel v" + ver.ToString(2), new Rectangle(4, 1, 640, 20), DrawTextFormat.None, f);
             if (Properties.Settings.Default.window_sizable && Global.g_form.WindowState != FormWindowState.Maximized)
             {
                 int rs = 2;
 
-                Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(Global.g_window_sx, 2), new PointF(0, 0), fr);
+                Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(Global.g_window_sx, rs), new PointF(0, 0), fr);
                 Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(Global.g_window_sx, rs), new PointF(0, Global.g_window_sy - rs), fr);
                 Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(rs, Global.g_window_sy), new PointF(0, 0), fr);
                 Global.g_sprite.Draw2D(Global.g_blacktexture, Rectangle.Empty, new SizeF(rs, Global.g_window_sy), new PointF(Global.g_window_sx - rs, 0), fr);

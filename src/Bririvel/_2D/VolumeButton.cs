@@ -165,14 +165,14 @@ namespace Bririvel._2D
                           Rectangle.Empty,
                           new SizeF(SX * lexpand, SY * lexpand),
                           new System.Drawing.PointF(SX / 2 + X - SX * lexpand / 2, SY / 2 + Y - SY * lexpand / 2),
-                          Color.FromArgb((int)(((float)cur_alpha) / 3.0f * Bririvel.Core.Global.g_alpha), 255, 0, 0));
+                          Color.FromArgb((int)(cur_alpha / 3.0f * Bririvel.Core.Global.g_alpha), 255, 0, 0));
                         lexpand = 1.15f;
                         Core.Global.g_sprite.Draw2D(
                           texture,
                           Rectangle.Empty,
                           new SizeF(SX * lexpand, SY * lexpand),
                           new System.Drawing.PointF(SX / 2 + X - SX * lexpand / 2, SY / 2 + Y - SY * lexpand / 2),
-                          Color.FromArgb((int)(((float)cur_alpha) * Bririvel.Core.Global.g_alpha), 255, 0, 0));
+                          Color.FromArgb((int)(cur_alpha * Bririvel.Core.Global.g_alpha), 255, 0, 0));
                         Bririvel.Core.Global.g_sprite.Draw2D(texture,
                             new System.Drawing.PointF(0, 0), 0, new System.Drawing.PointF(X, Y),
                             Color.FromArgb((int)(off_alpha * Bririvel.Core.Global.g_alpha), Color.White));
