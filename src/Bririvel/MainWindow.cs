@@ -236,10 +236,10 @@ namespace Bririvel
 
             if (Global.g_themeManager != null)
             {
-                Global.g_themeManager.OnFrameMove((float)elapsedTime);
+                Global.g_themeManager.OnFrameMove(elapsedTime);
             }
 
-            Global.g_gui.OnFrameMove((float)elapsedTime);
+            Global.g_gui.OnFrameMove(elapsedTime);
         }
         public void OnFrameRender(Device device, double appTime, float elapsedTime)
         {
@@ -286,14 +286,14 @@ namespace Bririvel
 
             // EndScene in the finally block runs only if BeginScene returned, even when a render
             // call throws.
-            bool b = false;
+            bool sceneBegun = false;
 
             device.Clear(ClearFlags.Target | ClearFlags.ZBuffer, Color.Black, 1.0F, 0);
 
             try
             {
                 device.BeginScene();
-                b = true;
+                sceneBegun = true;
                 // While g_refreshing is set, the theme is skipped but the GUI is still drawn.
                 if (!Global.g_refreshing)
                 {
@@ -306,7 +306,7 @@ namespace Bririvel
             }
             finally
             {
-                if (b)
+                if (sceneBegun)
                 {
                     device.EndScene();
                 }

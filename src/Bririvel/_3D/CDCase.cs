@@ -149,8 +149,8 @@ namespace Bririvel._3D
             {
                 // The translation comes first, in the box's own space: one unit down, the height
                 // of the case, so the copy sits right under the cover and follows its rotation.
-                Matrix findepuisque = Matrix.Translation(0, -1.0f, 0.0f) * matrice;
-                Global.g_device.Transform.World = findepuisque;
+                Matrix matriceReflet = Matrix.Translation(0, -1.0f, 0.0f) * matrice;
+                Global.g_device.Transform.World = matriceReflet;
 
 
                 Microsoft.DirectX.Direct3D.Material mat2 = new Microsoft.DirectX.Direct3D.Material();
@@ -337,15 +337,15 @@ namespace Bririvel._3D
             Microsoft.DirectX.Matrix m = Matrix.Multiply(this.matrice, view);
             // Inverting world * view takes the camera's ray into the box's local space. Its
             // translation row is the ray origin.
-            Microsoft.DirectX.Matrix i = Matrix.Invert(m);
+            Microsoft.DirectX.Matrix inv = Matrix.Invert(m);
 
 
             Vector3 vPickRayDir;
-            vPickRayDir.X = v.X * i.M11 + v.Y * i.M21 + v.Z * i.M31;
-            vPickRayDir.Y = v.X * i.M12 + v.Y * i.M22 + v.Z * i.M32;
-            vPickRayDir.Z = v.X * i.M13 + v.Y * i.M23 + v.Z * i.M33;
+            vPickRayDir.X = v.X * inv.M11 + v.Y * inv.M21 + v.Z * inv.M31;
+            vPickRayDir.Y = v.X * inv.M12 + v.Y * inv.M22 + v.Z * inv.M32;
+            vPickRayDir.Z = v.X * inv.M13 + v.Y * inv.M23 + v.Z * inv.M33;
 
-            Vector3 vPickRayOrig; vPickRayOrig.X = i.M41; vPickRayOrig.Y = i.M42; vPickRayOrig.Z = i.M43;
+            Vector3 vPickRayOrig; vPickRayOrig.X = inv.M41; vPickRayOrig.Y = inv.M42; vPickRayOrig.Z = inv.M43;
 
             IntersectInformation info;
             // Face indices are triangles: 8 and 9 form the quad starting at vertex 16, and 10 and

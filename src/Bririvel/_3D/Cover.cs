@@ -203,9 +203,9 @@ namespace Bririvel._3D
 
 		private void ClearCoverButtons()
 		{
-			System.Collections.ArrayList _array = (ArrayList)this.objets.Clone();
+			System.Collections.ArrayList copy = (ArrayList)this.objets.Clone();
 
-			foreach (Objet o in _array)
+			foreach (Objet o in copy)
 			{
 				if (o is Button)
 						if (!(o is Slider))
@@ -253,12 +253,12 @@ namespace Bririvel._3D
 
 
 			// Sauvegarde de l'ancienne texture
-			Surface surface = Global.g_device.GetRenderTarget(0);
+			Surface oldTarget = Global.g_device.GetRenderTarget(0);
 			// Récupération de la texture en cours de rendu
-			Surface surface2 = this.cover.GetSurfaceLevel(0);
+			Surface coverSurface = this.cover.GetSurfaceLevel(0);
 
 			// Passage en texture de rendu
-			Global.g_device.SetRenderTarget(0, surface2);
+			Global.g_device.SetRenderTarget(0, coverSurface);
 			Global.g_device.Clear(ClearFlags.Target, Color.FromArgb(64, 64, 64), 1, 0);
 
 
@@ -333,9 +333,9 @@ namespace Bririvel._3D
 
 			// Rétablissement de la texture
 
-			Global.g_device.SetRenderTarget(0, surface);
-			surface.Dispose();
-			surface2.Dispose(); 
+			Global.g_device.SetRenderTarget(0, oldTarget);
+			oldTarget.Dispose();
+			coverSurface.Dispose(); 
 		}
 
 

@@ -40,11 +40,8 @@ namespace Bririvel._3D
 
             if (dest_rotation != cur_rotation)
             {
-                Matrix.Scaling(elapsedTime, elapsedTime, elapsedTime);
                 float ft = 42.0f / 2.5f;
-                Matrix.Scaling(ft, ft, ft);
-                float ff_vitesse = (dest_rotation - cur_rotation) * ft;
-                f_vitesse = ff_vitesse;
+                f_vitesse = (dest_rotation - cur_rotation) * ft;
                 cur_rotation += f_vitesse * elapsedTime;
                 dest_matrice = Matrix.RotationY(cur_rotation);
                 

@@ -83,17 +83,14 @@ namespace Bririvel._3D
 
         public override bool OnMouseDoubleclick(object sender, MouseEventArgs e)
         {
-            bool ret = false;
-
             int x, y;
             GetTextureCoord(sender, e, out x, out y);
             // Mouse events are re-issued with texture coordinates of the current case instead of
             // window coordinates, so child objects hit-test in texture space.
             System.Windows.Forms.MouseEventArgs e2 = new System.Windows.Forms.MouseEventArgs(e.Button, e.Clicks, x, y, e.Delta);
 
-            ret = base.OnMouseDoubleclick(sender, e2);
             // si on a capture un clique  , on se prepare
-            return ret || GetCurrentAlbum().OnMouseDoubleclick(sender, e2);
+            return base.OnMouseDoubleclick(sender, e2) || GetCurrentAlbum().OnMouseDoubleclick(sender, e2);
         }
 
         public Album GetCurrentAlbum()
@@ -105,8 +102,7 @@ namespace Bririvel._3D
         {
             this.leTheme.OnReverse();
             Global.g_cover.Actif = true;
-            Album tmp = GetCurrentAlbum();
-            Global.g_webThread.getAlbumItemSearchResponse(tmp);
+            Global.g_webThread.getAlbumItemSearchResponse(GetCurrentAlbum());
 
         }
 
@@ -250,7 +246,6 @@ namespace Bririvel._3D
 
             this.deltaTime += elapsedTime;
             base.OnFrameMove(elapsedTime);
-            float perc_diff = Math.Abs(moveToPercent - current_percent) / 5;
 
             // Moves at most one call per frame toward moveToAlbum. If either album is no longer in
             // the collection, the jump is cancelled.
@@ -387,19 +382,19 @@ namespace Bririvel._3D
 
         }
 
-        internal void Temp()
+        internal void PrintCases()
         {
             Console.WriteLine("*-*******");
             for (int i = 0; i < NBR; i++)
             {
-                CDCase curse = leTheme.getCDCases(i);
-                if (curse.laCDTexture.album is AlbumPlaylist)
+                CDCase cdc = leTheme.getCDCases(i);
+                if (cdc.laCDTexture.album is AlbumPlaylist)
                 {
-                    Console.WriteLine(i + " : plyalist (pos=" + curse.id_position + ")");
+                    Console.WriteLine(i + " : plyalist (pos=" + cdc.id_position + ")");
                 }
                 else
                 {
-                    Console.WriteLine(i + " : " + curse.laCDTexture.album.name + "(pos=" + curse.id_position + ")");
+                    Console.WriteLine(i + " : " + cdc.laCDTexture.album.name + "(pos=" + cdc.id_position + ")");
                 }
             }
             Console.WriteLine("*-*******");

@@ -15,8 +15,7 @@ namespace Bririvel._3D.Theme
         {
             showReflect = true;
 
-            // curPos must stay below NBR; it picks currentCDCase, and 5 is also the index
-            // OnFrameRender draws.
+            // curPos must stay below NBR; it picks currentCDCase and the case OnFrameRender draws.
             curPos = 5;
             positions = new Matrix[NBR];
 
@@ -45,12 +44,12 @@ namespace Bririvel._3D.Theme
 
             monTexture = Global.g_cover.GetTexture();
 
-            monTexture = lesCDCases[5].laCDTexture.GetTexture();
+            monTexture = lesCDCases[curPos].laCDTexture.GetTexture();
 
-            Global.g_device.Transform.World = lesCDCases[5].matrice;
+            Global.g_device.Transform.World = lesCDCases[curPos].matrice;
             Global.g_device.SetTexture(0, monTexture);
 
-            lesCDCases[5].OnFrameRender();
+            lesCDCases[curPos].OnFrameRender();
         }
     }
 }
