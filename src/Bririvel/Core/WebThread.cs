@@ -141,14 +141,14 @@ namespace Bririvel.Core
 
                     ItemSearchResponse response = service.ItemSearch(request);
 
-                    List<Items> itemses = response.Items;
+                    List<Items> itemsGroups = response.Items;
 
                     // Only the first Items group is used; null comes back when the response holds
                     // none.
-                    foreach (Items itemse in itemses)
+                    foreach (Items items in itemsGroups)
                         // Get the list of items
                     {
-                        return itemse.Item;
+                        return items.Item;
                     }
                 return null;
             }

@@ -17,7 +17,7 @@ namespace Microsoft.XInput
 		// Methods
 		public override string ToString()
 		{
-			return string.Format("({0} {1} {2} {3} {4})", new object[] { this.Type, this.SubType, this.Flags, this.Gamepad, this.Vibration });
+			return string.Format("({0} {1} {2} {3} {4})", this.Type, this.SubType, this.Flags, this.Gamepad, this.Vibration);
 		}
 
 	}
